@@ -1,0 +1,17 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace pririto.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class HomePage_Tablet : ContentPage
+    {
+        /// <summary>
+        /// Sets no BindingContext; the XAML bindings need one assigned elsewhere.
+        /// </summary>
+        public HomePage_Tablet()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Zennebex.Cassa.Contracts
+{
+    /// <summary>
+    /// Has no fields, so the type alone requests the push.
+    /// </summary>
+    public class EseguiPushMessage
+    {
+    }
+}

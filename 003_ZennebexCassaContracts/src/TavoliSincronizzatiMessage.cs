@@ -1,0 +1,9 @@
+namespace Zennebex.Cassa.Contracts
+{
+    /// <summary>
+    /// Has no fields, so the type alone signals completion.
+    /// </summary>
+    public class TavoliSincronizzatiMessage
+    {
+    }
+}

@@ -1,0 +1,12 @@
+namespace Zennebex.Cassa.Domain
+{
+    /// <summary>
+    /// Payment method for orders.
+    /// </summary>
+    public enum PagamentoOrdine
+    {
+        Contante,
+        Carta
+
+    }
+}

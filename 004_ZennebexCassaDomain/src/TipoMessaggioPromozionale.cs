@@ -1,0 +1,12 @@
+namespace Zennebex.Cassa.Domain
+{
+    /// <summary>
+    /// Message content kinds. The values are the stored strings.
+    /// </summary>
+    public static class TipoMessaggioPromozionale
+    {
+        public const string TESTO = "TESTO";
+        public const string BARCODDE = "BARCODE";
+        public const string QRCODE = "QRCODE";
+    }
+}

@@ -1,0 +1,18 @@
+namespace Zennebex.Cassa.Domain
+{
+    /// <summary>
+    /// Print notification kinds.
+    /// </summary>
+    public enum TipoNotificaStampa
+    {
+        Comanda,
+        CompandaParziale,
+        ChiamaUscita,
+        Preconto,
+        Conto,
+        Scontrino,
+        Spostamento,
+        Prodotto,
+        
+    }
+}

@@ -1,0 +1,12 @@
+namespace Zennebex.Cassa.Domain
+{
+    /// <summary>
+    /// Order kinds.
+    /// </summary>
+    public enum TipoOrdine
+    {
+        Asporto,
+        Domicilio
+
+    }
+}
