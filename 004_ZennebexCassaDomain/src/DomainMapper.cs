@@ -9,7 +9,7 @@ namespace Zennebex.Cassa.Domain
         /// Deep copy made through a JSON round-trip. It can also convert to another type T with
         /// matching property names.
         /// </summary>
-        public static T Copy<T>(object source) where T:class, new()
+        public static T Copy<T>(this object source) where T:class, new()
         {
             //Evitiamo errori quando proviamo a fare la copia di un oggetto null
             if (source == null)

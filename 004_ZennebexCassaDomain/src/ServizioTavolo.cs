@@ -20,6 +20,10 @@ namespace Zennebex.Cassa.Domain
         public string Prefisso { get; set; }
         public int Numero { get; set; }
         public string Suffisso { get; set; }
+        /// <summary>
+        /// Arrival with not all the guests yet
+        /// </summary>
+        public bool Incompleto { get; set; }
 
         /// <summary>
         /// Resets the table to free; Id, room and naming fields are kept so the record can be

@@ -11,6 +11,12 @@ namespace Zennebex.Cassa.Domain
         Preconto = 20,
         Unito = 30,
         Attesa =4,
-        Arrivato =5
+        Arrivato =5,
+        // Names used by the app: the same states, and two of its own below the seated ones
+        Bloccato = Arrivato,
+        UnitoAPadre = Unito,
+        Conto = Preconto,
+        Paga = 1,
+        Servito = 2
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace Zennebex.Cassa.Domain
 {
@@ -75,6 +76,45 @@ namespace Zennebex.Cassa.Domain
         public static int ToAbsolute(this int source)
         {
             return Math.Abs(source);
+        }
+
+        /// <summary>
+        /// Whole part of the value, e.g. a sum of quantities as a count.
+        /// </summary>
+        public static int ToInt(this decimal source)
+        {
+            return Decimal.ToInt32(source);
+        }
+
+        /// <summary>
+        /// Amount without VAT from an amount that includes it, e.g. 110 at 10 gives 100.
+        /// </summary>
+        public static decimal ScorporaIva(this decimal lordo, decimal aliquota)
+        {
+            return lordo * 100 / (100 + aliquota);
+        }
+
+        /// <summary>
+        /// Null when the text is not a whole number.
+        /// </summary>
+        public static int? ToIntOrNull(this string source)
+        {
+            int result;
+            return int.TryParse(source, NumberStyles.Integer, CultureInfo.CurrentCulture, out result) ? result : (int?)null;
+        }
+
+        /// <summary>
+        /// Null when the text is not a number in the current culture.
+        /// </summary>
+        public static decimal? ToDecimalOrNull(this string source)
+        {
+            decimal result;
+            return decimal.TryParse(source, NumberStyles.Number, CultureInfo.CurrentCulture, out result) ? result : (decimal?)null;
+        }
+
+        public static bool IsGreaterThanZero(this string source)
+        {
+            return source.ToDecimalOrNull() > 0;
         }
     }
 }

@@ -8,6 +8,9 @@ namespace Zennebex.Cassa.Domain
         Generica = 0,
         Tavolo = 1,
         Asporto = 2,
-        Domicilio = 3
+        Domicilio = 3,
+        // Names used by the app for the table service
+        Tavola = Tavolo,
+        ServitoAlTavolo = Tavolo
     }
 }

@@ -104,7 +104,7 @@ namespace Zennebex.Cassa.Domain
                 decimal result = this.SubTotale;
                 foreach (var item in this.ScontoMaggiorazione)
                 {
-                    if (item.Tipo == EnumeratoreTipo.SCONTO)
+                    if (item.Tipo == TipoScontoMaggiorazione.SCONTO)
                     {
                         // Within one item the fixed amount is applied before the percentage: 100
                         // less 10 and 10% gives 81.

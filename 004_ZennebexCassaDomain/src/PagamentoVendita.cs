@@ -1,0 +1,8 @@
+namespace Zennebex.Cassa.Domain
+{
+    public class PagamentoVendita
+    {
+        public TipoPagamento Tipo { get; set; }
+        public decimal Importo { get; set; }
+    }
+}
