@@ -1,4 +1,5 @@
 using pririto.Scheduler;
+using Zennebex.Cassa.Domain;
 using Zennebex.Servizio.Infrastructure;
 using Xamarin.Essentials;
 using Xamarin.Forms;

@@ -1,4 +1,3 @@
-using Zennebex.Cassa.Domain.Tavoli;
 using System.Collections.ObjectModel;
 
 namespace pririto.Models

@@ -42,7 +42,7 @@ namespace pririto.ViewModel
 
 
                     Lista.Clear();
-                    Lista.AddRange(t.Result, action: NotifyCollectionChangedAction.Add);
+                    Lista.AddRange(t.Result, notificationMode: NotifyCollectionChangedAction.Add);
                 });
 
             });

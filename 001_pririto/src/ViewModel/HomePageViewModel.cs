@@ -1,7 +1,6 @@
 using Acr.UserDialogs;
 using pririto.Models;
 using pririto.Requests;
-using pririto.Resources;
 using pririto.Services;
 using pririto.Views;
 using Zennebex.Cassa.Contracts;
@@ -140,7 +139,7 @@ namespace pririto.ViewModel
                     {
                         // The order is recovered for this table before the view model is created
                         // and initialised.
-                        PresaComanda.Recupera(TavoloSelezionato.Id);
+                        PresaComanda.Recupera(TavoloSelezionato.Id, null);
                         var viewModel = new InserisciVenditaTavoloPageViewModel();
                         viewModel.Init();
                         var page = new RegistraVenditaTavoloPage();
@@ -162,7 +161,7 @@ namespace pririto.ViewModel
                 {
                     if(isBusy) return;
                     isBusy = true;
-                    PresaComanda.Recupera(TavoloSelezionato.Id);
+                    PresaComanda.Recupera(TavoloSelezionato.Id, null);
                     var viewModel = new InserisciVenditaTavoloPageViewModel();
                     viewModel.Init();
                     var page = new RegistraVenditaTavoloPage();

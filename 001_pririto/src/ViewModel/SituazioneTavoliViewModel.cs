@@ -109,7 +109,7 @@ namespace pririto.ViewModel
                             var temp = Engine.Instance.LiteDb.GetCollection<VenditaAperta>().FindOne(x => x.IdTavolo == this.TavoloSelezionato.Id);
                             if (Engine.Instance.LiteDb.GetCollection<RigaVendita>().Find(x => x.IdVendita == temp.Id).ToList().Count > 0)
                             {
-                                recupera = await UserDialogs.Instance.ConfirmAsync("HAI UNA COMANDA SU QUESTO TAVOLO. VUOI RECUPERARLA?", null, confirmText: "RECUPERA COMANDA", cancelText: "CREA NUOVA COMANDA");
+                                recupera = await UserDialogs.Instance.ConfirmAsync("HAI UNA COMANDA SU QUESTO TAVOLO. VUOI RECUPERARLA?", null, okText: "RECUPERA COMANDA", cancelText: "CREA NUOVA COMANDA");
                             }
                         }
 
@@ -190,7 +190,7 @@ namespace pririto.ViewModel
                         var temp = Engine.Instance.LiteDb.GetCollection<VenditaAperta>().FindOne(x => x.IdTavolo == this.TavoloSelezionato.Id);
                         if (Engine.Instance.LiteDb.GetCollection<RigaVendita>().Find(x => x.IdVendita == temp.Id).ToList().Count > 0)
                         {
-                            recupera = await UserDialogs.Instance.ConfirmAsync("HAI UNA COMANDA SU QUESTO TAVOLO. VUOI RECUPERARLA?", null, confirmText: "RECUPERA COMANDA", cancelText: "CREA NUOVA COMANDA");
+                            recupera = await UserDialogs.Instance.ConfirmAsync("HAI UNA COMANDA SU QUESTO TAVOLO. VUOI RECUPERARLA?", null, okText: "RECUPERA COMANDA", cancelText: "CREA NUOVA COMANDA");
                         }
                     }
 

@@ -12,13 +12,10 @@ using Xamarin.CommunityToolkit.ObjectModel;
 
 using Acr.UserDialogs;
 
-using Zennebex.Exceptions;
 
 using Zennebex.Servizio.Infrastructure;
 
-using Zennebex.Cassa;
 using Zennebex.Cassa.Domain;
-using Zennebex.Cassa.Domain.Stampante;
 
 using pririto.Views;
 using pririto.Models;

@@ -9,14 +9,8 @@ using Xamarin.Forms.Xaml;
 
 namespace pririto.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RegistaRigaVenditaPage : ContentPage
     {
-        public RegistaRigaVenditaPage()
-        {
-            InitializeComponent();
-        }
-
         private void InitializeComponent()
         {
             SetValue(Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.UseSafeAreaProperty, true);
@@ -192,7 +186,7 @@ namespace pririto.Views
             var elencoImpasti = new StackLayout { Spacing = 2 };
             elencoImpasti.SetBinding(BindableLayout.ItemsSourceProperty, "Impasti");
             elencoImpasti.SetBinding(VisualElement.IsVisibleProperty, new Binding("Impasti", converter: new ListIsNotNullOrEmptyConverter()));
-            BindableLayout.SetItemTemplate(elencoImpasti, new DataTemplate(CreaTemplateImpasti));
+            BindableLayout.SetItemTemplate(elencoImpasti, CreateVoceEvidenziataTemplate());
             dettagli.Children.Add(elencoImpasti);
 
             var titoloMeno = CreaTitoloSezione("RIMUOVI GLI INGREDIENTI", "Meno");
@@ -206,13 +200,13 @@ namespace pririto.Views
             };
             elencoMeno.SetBinding(BindableLayout.ItemsSourceProperty, "Meno");
             elencoMeno.SetBinding(VisualElement.IsVisibleProperty, new Binding("Meno", converter: new ListIsNotNullOrEmptyConverter()));
-            BindableLayout.SetItemTemplate(elencoMeno, new DataTemplate(CreaTemplateMeno));
+            BindableLayout.SetItemTemplate(elencoMeno, CreateVoceSelezionabileTemplate());
             dettagli.Children.Add(elencoMeno);
 
             var elencoOpzioni = new StackLayout();
             elencoOpzioni.SetBinding(BindableLayout.ItemsSourceProperty, "Opzioni");
             elencoOpzioni.SetBinding(VisualElement.IsVisibleProperty, new Binding("Opzioni", converter: new ListIsNotNullOrEmptyConverter()));
-            BindableLayout.SetItemTemplate(elencoOpzioni, new DataTemplate(CreaTemplateOpzioni));
+            BindableLayout.SetItemTemplate(elencoOpzioni, CreateGruppoValoriTemplate());
             dettagli.Children.Add(elencoOpzioni);
 
             var scorrimento = new ScrollView { Content = dettagli };

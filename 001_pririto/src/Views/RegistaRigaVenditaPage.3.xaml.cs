@@ -1,27 +1,9 @@
-using pririto.Services;
-using pririto.ViewModel;
-using Zennebex.Cassa.Contracts;
-using Zennebex.Cassa.Domain;
-using Zennebex.Servizio.Infrastructure;
-using System.Collections.Generic;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace pririto.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class RegistaRigaVenditaPage : ContentPage
 	{
-		PhoneKeypadService keypadService { get; set; }
-
-		public RegistaRigaVenditaPage (vmRigaDiVendita rigaDiVendita, List<tag_Sconto> listaRighe, string code, List<tag_Categorie> allCategories, List<RigheModificheDaVendita> listaModifiche)
-		{
-            RegistaRigaVenditaViewModel _viewModel = new RegistaRigaVenditaViewModel(rigaDiVendita, listaRighe, code, allCategories, listaModifiche);
-
-			InitializeComponent ();
-			BindingContext = _viewModel;
-		}
-
 		DataTemplate CreateVoceSelezionabileTemplate()
 		{
 			return new DataTemplate(() =>
@@ -137,7 +119,7 @@ namespace pririto.Views
 				var valori = new StackLayout();
 				Grid.SetRow(valori, 1);
 				valori.SetBinding(BindableLayout.ItemsSourceProperty, "Valori");
-				BindableLayout.SetItemTemplate(valori, new DataTemplate(CreateValoreView));
+				BindableLayout.SetItemTemplate(valori, new DataTemplate(new TemplateHost.ItemTemplate().LoadDataTemplate));
 				grid.Children.Add(valori);
 
 				return grid;

@@ -96,14 +96,7 @@ namespace pririto.Views
             };
             Grid.SetRow(collectionProdotti, 3);
             collectionProdotti.SetBinding(ItemsView.ItemsSourceProperty, "Prodotti");
-            var templateProdotti = new DataTemplate();
-            var caricaProdotti = new utility
-            {
-                parentValues = new object[] { templateProdotti, collectionProdotti, gridMenu, tabMenu, tabView, this },
-                root = this
-            };
-            ((Xamarin.Forms.Internals.IDataTemplate)templateProdotti).LoadTemplate = caricaProdotti.LoadDataTemplate;
-            collectionProdotti.ItemTemplate = templateProdotti;
+            collectionProdotti.ItemTemplate = CreaTemplateProdotto();
             gridMenu.Children.Add(collectionProdotti);
 
             var frameCategorie = new Frame
@@ -122,14 +115,7 @@ namespace pririto.Views
             collectionCategorie.SetBinding(ItemsView.ItemsSourceProperty, "Categorie");
             collectionCategorie.SetBinding(SelectableItemsView.SelectedItemProperty, "CategoriaSelezionata");
             collectionCategorie.SetBinding(VisualElement.IsVisibleProperty, new Binding("MostraSottoCategoria", converter: new InvertedBoolConverter()));
-            var templateCategorie = new DataTemplate();
-            var caricaCategorie = new utility2
-            {
-                parentValues = new object[] { templateCategorie, collectionCategorie, frameCategorie, gridMenu, tabMenu, tabView, this },
-                root = this
-            };
-            ((Xamarin.Forms.Internals.IDataTemplate)templateCategorie).LoadTemplate = caricaCategorie.LoadDataTemplate;
-            collectionCategorie.ItemTemplate = templateCategorie;
+            collectionCategorie.ItemTemplate = CreaTemplateCategoriaConSeparatore();
             frameCategorie.Content = collectionCategorie;
             gridMenu.Children.Add(frameCategorie);
 
@@ -153,14 +139,7 @@ namespace pririto.Views
             };
             collectionSottoCategorie.SetBinding(ItemsView.ItemsSourceProperty, "SottoCategorie");
             collectionSottoCategorie.SetBinding(SelectableItemsView.SelectedItemProperty, "CategoriaSelezionata");
-            var templateSottoCategorie = new DataTemplate();
-            var caricaSottoCategorie = new utility3
-            {
-                parentValues = new object[] { templateSottoCategorie, collectionSottoCategorie, gridSottoCategorie, frameSottoCategorie, gridMenu, tabMenu, tabView, this },
-                root = this
-            };
-            ((Xamarin.Forms.Internals.IDataTemplate)templateSottoCategorie).LoadTemplate = caricaSottoCategorie.LoadDataTemplate;
-            collectionSottoCategorie.ItemTemplate = templateSottoCategorie;
+            collectionSottoCategorie.ItemTemplate = CreaTemplateCategoria();
             gridSottoCategorie.Children.Add(collectionSottoCategorie);
 
             var buttonIndietro = new Button
@@ -293,14 +272,7 @@ namespace pririto.Views
                 ItemsLayout = new LinearItemsLayout(ItemsLayoutOrientation.Vertical) { ItemSpacing = 5 }
             };
             collectionDettaglio.SetBinding(ItemsView.ItemsSourceProperty, "Comanda.Dettaglio");
-            var templateDettaglio = new DataTemplate();
-            var caricaDettaglio = new utility4
-            {
-                parentValues = new object[] { templateDettaglio, collectionDettaglio, stackDettaglio, gridOrdine, tabOrdine, tabView, this },
-                root = this
-            };
-            ((Xamarin.Forms.Internals.IDataTemplate)templateDettaglio).LoadTemplate = caricaDettaglio.LoadDataTemplate;
-            collectionDettaglio.ItemTemplate = templateDettaglio;
+            collectionDettaglio.ItemTemplate = new DataTemplate(CreaUscitaView);
             stackDettaglio.Children.Add(collectionDettaglio);
             gridOrdine.Children.Add(stackDettaglio);
 

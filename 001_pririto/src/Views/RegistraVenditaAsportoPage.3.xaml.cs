@@ -1,17 +1,10 @@
 using Xamarin.CommunityToolkit.Effects;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace pririto.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RegistraVenditaAsportoPage : ContentPage
     {
-        public RegistraVenditaAsportoPage()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreaTemplateProdotto()
         {
             // The factory runs for every row, so no controls are shared between rows.

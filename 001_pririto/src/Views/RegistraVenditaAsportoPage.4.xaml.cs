@@ -1,17 +1,9 @@
-using pririto.ViewModels;
-using Zennebex.Cassa.Application.Servizi;
-using Zennebex.Cassa.Contracts.Enum;
-using Zennebex.Cassa.Contracts.Storage;
-using Zennebex.Cassa.Contracts.Zeppelin;
 using Zennebex.Cassa.Domain;
-using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Shapes;
-using Xamarin.Forms.Xaml;
 
 namespace pririto.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RegistraVenditaAsportoPage : ContentPage
     {
         private DataTemplate CreaTemplateCategoriaConSeparatore()

@@ -1,6 +1,4 @@
 using System.Timers;
-using pririto.MyApp;
-using pririto.ViewModels;
 using Zennebex.Cassa.Domain;
 using Xamarin.CommunityToolkit.Converters;
 using Xamarin.Essentials;
@@ -8,11 +6,9 @@ using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
-using Xamarin.Forms.Xaml;
 
 namespace pririto.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class RegistraVenditaAsportoPage : ContentPage
     {
         /// <summary>
@@ -53,7 +49,7 @@ namespace pririto.Views
 
             var righe = new StackLayout();
             righe.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("Righe"));
-            BindableLayout.SetItemTemplate(righe, new DataTemplate(CreaRigaView));
+            BindableLayout.SetItemTemplate(righe, new DataTemplate(CreaRigaVendita));
             uscita.Children.Add(righe);
 
             return uscita;

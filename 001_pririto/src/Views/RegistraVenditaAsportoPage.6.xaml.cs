@@ -1,29 +1,11 @@
-using pririto.Servizio;
-using Zennebex.Cassa.Contracts.Comando;
-using Zennebex.Cassa.Contracts.View;
 using Zennebex.Cassa.Domain;
-using Zennebex.Servizio;
-using Zennebex.Servizio.Base.Messaggi;
-using Zennebex.Servizio.Infrastructure.Client;
-using Zennebex.Servizio.Infrastructure.Client.Persisted;
-using Zennebex.Servizio.Infrastructure.Client.Stampa;
-using Zennebex.Servizio.Infrastructure.Client.ViewModel;
-using Zennebex.Servizio.Infrastructure.Data;
-using Zennebex.Servizio.Infrastructure.Data.Entity;
 using Xamarin.CommunityToolkit.Converters;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace pririto.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RegistraVenditaAsportoPage : ContentPage
     {
-        public RegistraVenditaAsportoPage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds one sale row for a list item template; every binding here is relative to the sale
         /// line set as BindingContext by the list, so the property names must match that item type.
@@ -128,17 +110,17 @@ namespace pririto.Views
             // its own.
             var menoIngrediente = new StackLayout();
             menoIngrediente.SetBinding(BindableLayout.ItemsSourceProperty, "MenoIngrediente");
-            BindableLayout.SetItemTemplate(menoIngrediente, new DataTemplate(CreaMenoIngrediente));
+            BindableLayout.SetItemTemplate(menoIngrediente, CreaTemplateMenoIngrediente());
             contenuto.Children.Add(menoIngrediente);
 
             var piuIngrediente = new StackLayout();
             piuIngrediente.SetBinding(BindableLayout.ItemsSourceProperty, "PiuIngrediente");
-            BindableLayout.SetItemTemplate(piuIngrediente, new DataTemplate(CreaPiuIngrediente));
+            BindableLayout.SetItemTemplate(piuIngrediente, CreaTemplatePiuIngrediente());
             contenuto.Children.Add(piuIngrediente);
 
             var opzione = new StackLayout();
             opzione.SetBinding(BindableLayout.ItemsSourceProperty, "Opzione");
-            BindableLayout.SetItemTemplate(opzione, new DataTemplate(CreaOpzione));
+            BindableLayout.SetItemTemplate(opzione, RegistraVenditaTavoloPage.CreaTemplateOpzioneRigaVendita());
             contenuto.Children.Add(opzione);
 
             // A one-unit line at the bottom separates consecutive rows, since the frame has no

@@ -111,10 +111,7 @@ namespace pririto.Views {
             };
             Grid.SetRow(productsView, 3);
             productsView.SetBinding(ItemsView.ItemsSourceProperty, new Binding("Prodotti"));
-            var productsLoader = new RegistraVenditaTavoloPage.ad { root = this };
-            var productsTemplate = new DataTemplate(productsLoader.LoadDataTemplate);
-            productsLoader.parentValues = new object[] { productsTemplate, productsView, menuGrid, menuTab, tabView, this };
-            productsView.ItemTemplate = productsTemplate;
+            productsView.ItemTemplate = new DataTemplate(CreaRigaProdotto);
             menuGrid.Children.Add(productsView);
 
             var categoriesView = new CollectionView {
@@ -131,10 +128,7 @@ namespace pririto.Views {
             };
             Grid.SetRow(categoriesFrame, 3);
             Grid.SetColumn(categoriesFrame, 1);
-            var categoriesLoader = new RegistraVenditaTavoloPage.ae { root = this };
-            var categoriesTemplate = new DataTemplate(categoriesLoader.LoadDataTemplate);
-            categoriesLoader.parentValues = new object[] { categoriesTemplate, categoriesView, categoriesFrame, menuGrid, menuTab, tabView, this };
-            categoriesView.ItemTemplate = categoriesTemplate;
+            categoriesView.ItemTemplate = CreaTemplateCategoriaConSeparatore();
             menuGrid.Children.Add(categoriesFrame);
 
             var subCategoriesGrid = new Grid();
@@ -154,10 +148,7 @@ namespace pririto.Views {
             };
             subCategoriesView.SetBinding(ItemsView.ItemsSourceProperty, new Binding("SottoCategorie"));
             subCategoriesView.SetBinding(SelectableItemsView.SelectedItemProperty, new Binding("CategoriaSelezionata"));
-            var subCategoriesLoader = new RegistraVenditaTavoloPage.af { root = this };
-            var subCategoriesTemplate = new DataTemplate(subCategoriesLoader.LoadDataTemplate);
-            subCategoriesLoader.parentValues = new object[] { subCategoriesTemplate, subCategoriesView, subCategoriesGrid, subCategoriesFrame, menuGrid, menuTab, tabView, this };
-            subCategoriesView.ItemTemplate = subCategoriesTemplate;
+            subCategoriesView.ItemTemplate = CreaTemplateCategoria();
             subCategoriesGrid.Children.Add(subCategoriesView);
             var indietroButton = new Button { Text = "INDIETRO" };
             Grid.SetRow(indietroButton, 1);
@@ -259,10 +250,7 @@ namespace pririto.Views {
                 ItemsLayout = new LinearItemsLayout(ItemsLayoutOrientation.Vertical) { ItemSpacing = 5 }
             };
             detailView.SetBinding(ItemsView.ItemsSourceProperty, new Binding("Comanda.Dettaglio"));
-            var detailLoader = new RegistraVenditaTavoloPage.ag { root = this };
-            var detailTemplate = new DataTemplate(detailLoader.LoadDataTemplate);
-            detailLoader.parentValues = new object[] { detailTemplate, detailView, detailLayout, orderGrid, orderTab, tabView, this };
-            detailView.ItemTemplate = detailTemplate;
+            detailView.ItemTemplate = CreaTemplateUscita();
             detailLayout.Children.Add(detailView);
             orderGrid.Children.Add(detailLayout);
 

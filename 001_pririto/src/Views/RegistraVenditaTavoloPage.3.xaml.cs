@@ -76,17 +76,5 @@ namespace pririto.Views
 
             return grid;
         }
-
-        /// <summary>
-        /// Looks in the page's own resources first, then falls back to the application's. The
-        /// fallback uses the indexer, so a key found in neither place throws rather than returning
-        /// null.
-        /// </summary>
-        object TrovaRisorsa(string chiave)
-        {
-            if (Resources != null && Resources.TryGetValue(chiave, out var valore))
-                return valore;
-            return Application.Current.Resources[chiave];
-        }
     }
 }

@@ -1,18 +1,4 @@
-using pririto.Controls;
-using pririto.Extensions;
-using pririto.ViewModel;
-using Zennebex.Cassa.Application.Interfaces.dbo;
-using Zennebex.Cassa.Application.Interfaces.Dto.CommandDto;
-using Zennebex.Cassa.Contracts;
-using Zennebex.Cassa.Contracts.VenditaNoBus;
 using Zennebex.Cassa.Domain;
-using Zennebex.Cassa.Domain.Constans;
-using MemBus;
-using Microsoft.Extensions.DependencyInjection;
-using Zennebex.Servizio.Infrastructure.Mvvm;
-using MvvmHelpers;
-using Newtonsoft.Json;
-using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms;
 
 namespace pririto.Views

@@ -2,7 +2,6 @@ using pririto.Controls;
 using pririto.ViewModel;
 using Zennebex.Cassa.Contracts;
 using Zennebex.Cassa.Domain;
-using Zennebex.Cassa.Domain.DTO;
 using Newtonsoft.Json;
 using System.Runtime;
 using Xamarin.CommunityToolkit.Converters;
@@ -13,7 +12,6 @@ using Xamarin.Forms.Xaml;
 
 namespace pririto.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RegistraVenditaTavoloPage : ContentPage
     {
         private DataTemplate CreaTemplateUscita()
@@ -54,7 +52,7 @@ namespace pririto.Views
 
             var righe = new StackLayout();
             righe.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("Righe"));
-            BindableLayout.SetItemTemplate(righe, CreaTemplateRiga());
+            BindableLayout.SetItemTemplate(righe, new DataTemplate(CreaTemplateRigaVendita));
             contenitore.Children.Add(righe);
 
             return contenitore;

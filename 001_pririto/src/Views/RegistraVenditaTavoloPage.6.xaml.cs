@@ -1,4 +1,3 @@
-using pririto.Interface;
 using pririto.ViewModel;
 using Zennebex.Cassa.Contracts;
 using Zennebex.Cassa.Domain;
@@ -10,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace pririto.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RegistraVenditaTavoloPage : ContentPage
     {
         /// <summary>
@@ -119,17 +117,17 @@ namespace pririto.Views
             // empty or null collection leaves the stack with no height.
             var menoIngredienti = new StackLayout();
             menoIngredienti.SetBinding(BindableLayout.ItemsSourceProperty, "MenoIngrediente");
-            BindableLayout.SetItemTemplate(menoIngredienti, new DataTemplate(CreaTemplateMenoIngrediente));
+            BindableLayout.SetItemTemplate(menoIngredienti, CreaTemplateMenoIngrediente());
             contenitore.Children.Add(menoIngredienti);
 
             var piuIngredienti = new StackLayout();
             piuIngredienti.SetBinding(BindableLayout.ItemsSourceProperty, "PiuIngrediente");
-            BindableLayout.SetItemTemplate(piuIngredienti, new DataTemplate(CreaTemplatePiuIngrediente));
+            BindableLayout.SetItemTemplate(piuIngredienti, CreaTemplatePiuIngrediente());
             contenitore.Children.Add(piuIngredienti);
 
             var opzioni = new StackLayout();
             opzioni.SetBinding(BindableLayout.ItemsSourceProperty, "Opzione");
-            BindableLayout.SetItemTemplate(opzioni, new DataTemplate(CreaTemplateOpzione));
+            BindableLayout.SetItemTemplate(opzioni, CreaTemplateOpzioneRigaVendita());
             contenitore.Children.Add(opzioni);
 
             // The separator closes every line, so consecutive lines stay visually apart without

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace pririto.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RegistraVenditaTavoloPage : ContentPage
     {
         private static DataTemplate CreaTemplateMenoIngrediente()

@@ -1,6 +1,5 @@
 using pririto.Controls;
 
-using Zennebex.Cassa.Contracts.Analitiche;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
