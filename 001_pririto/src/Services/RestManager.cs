@@ -358,7 +358,7 @@ namespace pririto.Services
             {
 
                 client.DefaultRequestHeaders.Add("Accept", "application/json");
-                string url = "api//v2/arrivi/elimina";
+                string url = "api/v2/arrivi/elimina";
 
                 var request = new HttpRequestMessage(HttpMethod.Post, $"{base_url}/{url}");
                 request.AggiungiHeaders();
