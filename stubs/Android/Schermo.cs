@@ -300,7 +300,7 @@ namespace Xamarin.Forms.Platform.Android
                     sb.AppendLine("[" + Numera(() => { if (b.IsEnabled) b.SendClicked(); }) + "] " + b.Text + (b.IsEnabled ? "" : " (disattivo)"));
                     return;
                 case ImageButton ib:
-                    sb.AppendLine("[" + Numera(() => { if (ib.IsEnabled) ((IButtonController)ib).SendClicked(); }) + "] <" + Immagine(ib.Source) + ">");
+                    sb.AppendLine("[" + Numera(() => { if (ib.IsEnabled) ((IButtonController)ib).SendClicked(); }) + "] <" + (ib.GetType() == typeof(ImageButton) ? Immagine(ib.Source) : ib.GetType().Name) + ">");
                     return;
                 case InputView iv:
                     var placeholder = (iv as Entry)?.Placeholder ?? (iv as Editor)?.Placeholder;

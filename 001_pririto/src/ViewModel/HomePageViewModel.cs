@@ -222,12 +222,16 @@ namespace pririto.ViewModel
                 }
             }
 
-            // An existing selection is kept across refreshes. Handlers compare rooms by Nome, so
-            // it still matches the rebuilt room.
-            if (SalaSelezionata == null && Sale.Count > 0)
+            // Queued after the rooms, so it sees them. An existing selection is kept across
+            // refreshes by Nome, and points at the rebuilt room.
+            MainThread.BeginInvokeOnMainThread(() =>
             {
-                ExecuteOnSalaSelezionata();
-            }
+                if (Sale.Count > 0)
+                {
+                    SalaSelezionata = Sale.FirstOrDefault(x => x.Nome == SalaSelezionata?.Nome);
+                    ExecuteOnSalaSelezionata();
+                }
+            });
             UserDialogs.Instance.HideLoading();
         }
 
