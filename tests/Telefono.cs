@@ -1,9 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Microsoft.AspNetCore.Builder;
+using Newtonsoft.Json;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
 
@@ -106,11 +108,11 @@ namespace pririto.Tests
         /// <summary>
         /// J1: the settings point at this server.
         /// </summary>
-        public void Configura(bool arrivi = false)
+        public void Configura(bool arrivi = false, int porta = 0)
         {
             Tocca("IMPOSTAZIONI");
             Scrivi("127.0.0.1", "____", 0);
-            Scrivi(Porta.ToString(), "____", 1);
+            Scrivi((porta == 0 ? Porta : porta).ToString(), "____", 1);
             if (arrivi)
                 Tocca("ATTIVA GESTIONE ARRIVI");
             Tocca("conferma");
@@ -122,6 +124,15 @@ namespace pririto.Tests
             foreach (var cifra in pin)
                 Tocca("^" + cifra + "$");
             Tocca("^OK$");
+        }
+
+        /// <summary>
+        /// A request straight to the till server, as another device would send it.
+        /// </summary>
+        public string Invia(string percorso, object corpo)
+        {
+            using (var client = new HttpClient())
+                return client.PostAsync("http://127.0.0.1:" + Porta + percorso, new StringContent(JsonConvert.SerializeObject(corpo))).Result.Content.ReadAsStringAsync().Result;
         }
 
         public void Dispose()

@@ -241,6 +241,7 @@ namespace pririto.Controls
                                 break;
                         }
                         tavolo.Text = item.Id;
+                        orario.Text = "";
                         // A joined table shows its parent's Id in the bottom row. Guest count is
                         // shown for Paga and the states after it.
                         if (item.Stato == StatoTavolo.Unito)

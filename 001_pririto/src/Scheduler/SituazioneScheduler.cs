@@ -49,6 +49,7 @@ namespace pririto.Scheduler
                         // Freed tables go out as one message with all ids; the other states
                         // publish one message per table.
                         if (liberi.Count > 0) Engine.Instance.Bus.PublishAsync(new TavoloLiberatoMessage { Ids = liberi.Select(x => x.Id).ToArray() });
+                        foreach (var l in liberi) Engine.Instance.Bus.PublishAsync(new ArrivoTavoloEliminatoMessage { Id = l.Id });
 
                         foreach (var o in situazione.Where(x => x.Stato == StatoTavolo.Occupato))
                         {
@@ -84,6 +85,11 @@ namespace pririto.Scheduler
                                                                 Coperti = a.Coperti, 
                                                                 Id = a.Id, 
                                                                 IdOrario = a.IdOrario });
+                            Engine.Instance.Bus.PublishAsync(new ArrivoTavoloRegistratoMessage {
+                                                                Coperti = a.Coperti,
+                                                                Id = a.Id,
+                                                                IdOrario = a.IdOrario,
+                                                                Incompleto = a.Incompleto });
                         }
 
                         // Cleared only after every publish call has been made.

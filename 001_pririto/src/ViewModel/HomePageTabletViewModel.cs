@@ -29,6 +29,11 @@ namespace pririto.ViewModel
         public HomePageTabletViewModel()
         {
             Esci = CommandFactory.Create(ExecuteEsci);
+            MostraImpostazioni = CommandFactory.Create(() =>
+            {
+                _subscriber.Dispose();
+                App.Current.MainPage = new ImpostazioniPage();
+            });
 
             // Subscribe(this) makes the bus deliver messages to the Handle methods below until the
             // returned subscription is disposed.
@@ -42,6 +47,7 @@ namespace pririto.ViewModel
 
         #region Commands
         public ICommand Esci { get; set; }
+        public ICommand MostraImpostazioni { get; set; }
         public void ExecuteEsci()
         {
             // Unsubscribes before this page is replaced, so later messages do not keep updating an
@@ -169,18 +175,18 @@ namespace pririto.ViewModel
             MainThread.BeginInvokeOnMainThread(() =>
             {
 
+                // Several tables, possibly in different rooms, can be freed at once.
                 foreach (var sala in SituazioneTavoli.Sale)
                 {
-                    var tavolo = sala.Tavoli.Where(x => message.Ids.Contains(x.Id)).FirstOrDefault();
-                    if (tavolo != null)
+                    var tavoli = sala.Tavoli.Where(x => message.Ids.Contains(x.Id)).ToList();
+                    foreach (var tavolo in tavoli)
                     {
                         tavolo.Libera();
+                    }
 
-                        if (SituazioneTavoli.SalaSelezionata?.Nome == sala.Nome)
-                        {
-                            SituazioneTavoli.OnSalaSelezionata.Execute(sala);
-                        }
-                        break;
+                    if (tavoli.Count > 0 && SituazioneTavoli.SalaSelezionata?.Nome == sala.Nome)
+                    {
+                        SituazioneTavoli.OnSalaSelezionata.Execute(sala);
                     }
                 }
             });

@@ -78,10 +78,9 @@ namespace pririto.ViewModel
 
                     await RestManager.SincronizzaAsync();
 
-                    Application.Current.MainPage = new NavigationPage(new HomePage
-                    {
-                        BindingContext = new HomePageViewModel()
-                    });
+                    Application.Current.MainPage = new NavigationPage(Device.Idiom == TargetIdiom.Tablet
+                        ? (Page)new HomePage_Tablet { BindingContext = new HomePageTabletViewModel() }
+                        : new HomePage { BindingContext = new HomePageViewModel() });
                 }
                 else
                 {

@@ -306,10 +306,15 @@ namespace pririto.ViewModel
                     });
             }
 
-            // Selects a room only when none is selected yet; a refresh keeps the current
-            // selection.
-            if (this.SalaSelezionata == null && this.Sale.Count > 0)
-                this.OnSalaSelezionata.Execute(null);
+            // Queued after the rooms, so it sees them. A refresh keeps the current selection by
+            // Nome, pointing at the rebuilt room.
+            MainThread.BeginInvokeOnMainThread(() => {
+                if (this.Sale.Count > 0)
+                {
+                    this.SalaSelezionata = this.Sale.FirstOrDefault(x => x.Nome == this.SalaSelezionata?.Nome);
+                    this.OnSalaSelezionata.Execute(null);
+                }
+            });
 
             UserDialogs.Instance.HideLoading();
             this.IsRefreshing = false;

@@ -7,7 +7,7 @@ namespace pririto.Views
     public partial class HomePage_Tablet : ContentPage
     {
         /// <summary>
-        /// Sets no BindingContext; the XAML bindings need one assigned elsewhere.
+        /// Sets no BindingContext: the login gives it a HomePageTabletViewModel.
         /// </summary>
         public HomePage_Tablet()
         {
