@@ -21,15 +21,11 @@ namespace pririto.Models
             {
                 if (Count > 0)
                 {
-                    // Holds a course number, not a position, and is 0 when no later course exists.
-                    int index = this.Where(x => x.Uscita > item.Uscita).Select(x => x.Uscita).FirstOrDefault();
-                    if (index > 0)
+                    // The position after the earlier courses; Count when no later course exists.
+                    int index = this.Count(x => x.Uscita < item.Uscita);
+                    if (index < Count)
                     {
-                        // Assumes course n sits at index n-1. With courses 1 and 3, adding 2
-                        // inserts at index 1. With courses 3 and 5, adding 4 targets index 3,
-                        // which is past the end. That throws, the catch swallows it, and the
-                        // course is not added.
-                        Insert(item.Uscita - 1, item);
+                        Insert(index, item);
                     }
                     else {
                         base.Add(item);

@@ -160,11 +160,12 @@ namespace pririto.ViewModel
                 foreach (var riga in Coperti.Where(x => x.Quantita > 0))
                 {
 
-                    // Each line gets a fresh Id and Uscita 1 and is tied to the current order's
-                    // Id. IdOperatore is null when the session has no operator.
+                    // Each line keeps the Id generated in Load, so a new try after a failure
+                    // replaces it, and gets Uscita 1 and the current order's Id. IdOperatore is
+                    // null when the session has no operator.
                     var rigaVendiata = new RigaVendita()
                     {
-                        Id = IdGenerator.NewId(),
+                        Id = riga.Id,
                         Uscita = 1,
                         Aliquota = riga.Aliquota,
                         IdProdotto = riga.IdProdotto,
