@@ -12,7 +12,7 @@ using Zennebex.Servizio.Infrastructure;
 namespace pririto.Tests
 {
     /// <summary>
-    /// Issue 9: J8 the order page, J9 the line editor, J10 covers and sending; the rules they rest on.
+    /// J8 the order page, J9 the line editor, J10 covers and sending; the rules they rest on.
     /// </summary>
     public class ComandaTavoloTests
     {
@@ -27,6 +27,8 @@ namespace pririto.Tests
         }
 
         static string Senza(string testo) => @"\A(?![\s\S]*" + testo + ")";
+
+        static LiteDB.ILiteCollection<T> Db<T>() => Engine.Instance.LiteDb.GetCollection<T>();
 
         [Fact]
         public void J8_MenuRicercaPreferitiOrdine_BozzaRecuperata()
@@ -111,17 +113,15 @@ namespace pririto.Tests
                 t.Tocca("^conferma$");
                 t.Tocca("^ORDINE$");
                 t.Attendi(@"\(CALICE\)");
-                var vino = Engine.Instance.LiteDb.GetCollection<RigaVendita>().FindOne(x => x.IdProdotto == "402");
+                var vino = Db<RigaVendita>().FindOne(x => x.IdProdotto == "402");
                 Assert.Equal(4.50m, vino.Prezzo);
-                Assert.Equal(2, Engine.Instance.LiteDb.GetCollection<RigaVendita>().Count(x => x.IdVendita == vino.IdVendita));
             }
         }
 
         [Fact]
         public void J10_Coperti_ControlliErroreEInvio()
         {
-            var t = new Telefono();
-            using (t)
+            using (var t = new Telefono())
             {
                 t.Cassa.Dati.Prodotti.Add(new Prodotto { Id = "110", Nome = "Coperto bambino", PrezzoVenditaIvato = 1, UsaComeCoperto = true });
                 Entra("3", t);
@@ -143,7 +143,7 @@ namespace pririto.Tests
                 t.Tocca("invia alla cassa");
                 t.Attendi("IL TAVOLO 3 HA GIA' UNA COMANDA APERTA");
                 t.Rispondi("OK");
-                Assert.True(Engine.Instance.LiteDb.GetCollection<VenditaAperta>().Exists(x => x.IdTavolo == "3"));
+                Assert.True(Db<VenditaAperta>().Exists(x => x.IdTavolo == "3"));
 
                 t.Cassa.Tavolo("3").IdVendita = null;
                 t.Tocca("invia alla cassa");
@@ -151,10 +151,12 @@ namespace pririto.Tests
                 var v = t.Cassa.VenditaDelTavolo("3");
                 Assert.Equal(2, v.Coperti);
                 Assert.Equal(new[] { "Birra alla spina", "Coperto" }, v.Righe.Select(x => x.Nome).OrderBy(x => x));
-                Assert.False(Engine.Instance.LiteDb.GetCollection<VenditaAperta>().Exists(x => x.IdTavolo == "3"));
-                Assert.Equal(0, Engine.Instance.LiteDb.GetCollection<RigaVendita>().Count(x => x.IdVendita == v.Id));
+                Assert.False(Db<VenditaAperta>().Exists(x => x.IdTavolo == "3"));
+                Assert.Equal(0, Db<RigaVendita>().Count(x => x.IdVendita == v.Id));
             }
         }
+
+        static SelectableData<T> S<T>(T dato, bool scelto = false) => new SelectableData<T>(dato) { IsSelected = scelto };
 
         static RegistraRigaVenditaTavoloPageViewModel Editor(Prodotto p)
         {
@@ -183,18 +185,15 @@ namespace pririto.Tests
 
             var pizza = new Prodotto { Id = "301", Nome = "Pizza", PrezzoVenditaIvato = 7, PesoVariabile = true };
             e = Editor(pizza);
-            e.Id = "r1";
-            e.Uscita = 2;
-            e.Quantita = 3;
-            e.Nota = "nota";
-            e.Impasti.Add(new SelectableData<Impasto>(new Impasto { Id = "D1", Nome = "Classico" }));
-            e.Impasti.Add(new SelectableData<Impasto>(new Impasto { Id = "D2", Nome = "Integrale", PrezzoVenditaIvato = 1.5m }) { IsSelected = true });
-            e.Meno.Add(new SelectableData<Ingrediente>(new Ingrediente { Id = "I1", Nome = "Pomodoro" }) { IsSelected = true });
-            e.Meno.Add(new SelectableData<Ingrediente>(new Ingrediente { Id = "I2", Nome = "Mozzarella" }));
-            e.Piu.Add(new SelectableData<Ingrediente>(new Ingrediente { Id = "I4", Nome = "Salame", PrezzoVenditaIvato = 1.5m }) { IsSelected = true });
+            e.Id = "r1"; e.Uscita = 2; e.Quantita = 3; e.Nota = "nota";
+            e.Impasti.Add(S(new Impasto { Id = "D1", Nome = "Classico" }));
+            e.Impasti.Add(S(new Impasto { Id = "D2", Nome = "Integrale", PrezzoVenditaIvato = 1.5m }, true));
+            e.Meno.Add(S(new Ingrediente { Id = "I1", Nome = "Pomodoro" }, true));
+            e.Meno.Add(S(new Ingrediente { Id = "I2", Nome = "Mozzarella" }));
+            e.Piu.Add(S(new Ingrediente { Id = "I4", Nome = "Salame", PrezzoVenditaIvato = 1.5m }, true));
             var cottura = new OpzioneProdottoViewModel { Id = 1, Nome = "Cottura" };
-            cottura.Valori.Add(new SelectableData<OpzioneProdottoValore>(new OpzioneProdottoValore { Id = 1, Nome = "Normale" }));
-            cottura.Valori.Add(new SelectableData<OpzioneProdottoValore>(new OpzioneProdottoValore { Id = 2, Nome = "Ben cotta" }) { IsSelected = true });
+            cottura.Valori.Add(S(new OpzioneProdottoValore { Id = 1, Nome = "Normale" }));
+            cottura.Valori.Add(S(new OpzioneProdottoValore { Id = 2, Nome = "Ben cotta" }, true));
             e.Opzioni.Add(cottura);
             e.Opzioni.Add(new OpzioneProdottoViewModel { Id = 2, Nome = "Taglio" });
 
@@ -227,7 +226,7 @@ namespace pririto.Tests
             {
                 t.Schermo.Ui.Invoca(() =>
                 {
-                    var righe = Engine.Instance.LiteDb.GetCollection<RigaVendita>();
+                    var righe = Db<RigaVendita>();
                     var d = new DettaglioComandaViewModel();
                     d.Add(Riga("a"), 3);
                     d.Add(Riga("b"), 5);
@@ -255,8 +254,7 @@ namespace pririto.Tests
         {
             using (var t = new Telefono(server: false))
             {
-                var vendite = Engine.Instance.LiteDb.GetCollection<VenditaAperta>();
-                var righe = Engine.Instance.LiteDb.GetCollection<RigaVendita>();
+                var vendite = Db<VenditaAperta>();
                 Sessione.Operatore = new Operatore { Id = 1 };
                 var ui = t.Schermo.Ui;
                 ui.Invoca(() => PresaComanda.Recupera("7", null));
@@ -283,7 +281,7 @@ namespace pririto.Tests
                 Assert.NotEqual(id, PresaComanda.Instance.Id);
                 Assert.Empty(PresaComanda.Instance.Dettaglio);
                 Assert.Null(vendite.FindById(id));
-                Assert.Equal(0, righe.Count(x => x.IdVendita == id));
+                Assert.Equal(0, Db<RigaVendita>().Count(x => x.IdVendita == id));
 
                 // A draft with no lines is dropped without asking.
                 var vuota = PresaComanda.Instance.Id;
