@@ -6,13 +6,17 @@ namespace Xamarin.Essentials
     public static class MainThread
     {
         /// <summary>
-        /// Queues the action on the UI thread through the Xamarin.Forms platform.
+        /// As the real one: on the UI thread the action runs at once, elsewhere it is queued on
+        /// the UI thread through the Xamarin.Forms platform.
         /// </summary>
         public static void BeginInvokeOnMainThread(Action action)
         {
             if (action == null)
                 throw new ArgumentNullException(nameof(action));
-            Xamarin.Forms.Device.BeginInvokeOnMainThread(action);
+            if (Xamarin.Forms.Device.IsInvokeRequired)
+                Xamarin.Forms.Device.BeginInvokeOnMainThread(action);
+            else
+                action();
         }
     }
 }
