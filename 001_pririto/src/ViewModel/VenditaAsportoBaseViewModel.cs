@@ -418,7 +418,7 @@ namespace pririto.ViewModel
             // The line is removed only on CONFERMA. ANNULLA leaves it in place.
             if (await UserDialogs.Instance.ConfirmAsync("CONFERMI LA CANCELLAZIONE DEL PRODOTTO?", "", "CONFERMA", "ANNULLA"))
             {
-                PresaComanda.Instance.Dettaglio.Remove(riga);
+                PresaComandaAsporto.Instance.Dettaglio.Remove(riga);
             }
         }
 
