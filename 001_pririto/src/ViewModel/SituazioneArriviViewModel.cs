@@ -75,12 +75,16 @@ namespace pririto.ViewModel
 					}
 				}
 
+				// The order in progress is this table's, as PresaComanda.Recupera makes it on the phone.
+				Models.PresaComanda.Instance.IdTavolo = args.Id;
+				Models.PresaComanda.Instance.Dettaglio.Clear();
+
 				if (recupera == true)
 				{
 					VenditaAperta v = Engine.Instance.LiteDb.GetCollection<VenditaAperta>().FindOne(x => x.IdTavolo == args.Id);
+					Models.PresaComanda.Instance.Id = v.Id;
 					var vm = new InserisciVenditaTavoloPageViewModel();
 					var ve = Engine.Instance.LiteDb.GetCollection<RigaVendita>().Find(x => x.IdVendita == v.Id).ToList();
-					vm.Init();
 
 				
 
@@ -117,6 +121,7 @@ namespace pririto.ViewModel
 					v.IdOperatore = Sessione.Operatore.Id;
 					v.Tipo = TipoServizio.ServitoAlTavolo;
 					Engine.Instance.LiteDb.GetCollection<VenditaAperta>().Insert(v);
+					Models.PresaComanda.Instance.Id = v.Id;
 
 					var vm = new InserisciVenditaTavoloPageViewModel();
 					Engine.Instance.LiteDb.GetCollection<RigaVendita>().DeleteMany(x => x.IdVendita == v.Id);
