@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
 using Zennebex.Cassa.Contracts;
@@ -107,6 +108,30 @@ namespace pririto.Tests
                 t.Attendi(@"\] 2 \| 5 coperti");
                 t.Tocca("IMPOSTAZIONI");
                 t.Attendi("INDIRIZZO SERVER");
+            }
+        }
+
+        [Fact]
+        public void J3t_Tablet_TavoloLibero_ComandaDelTavoloRecuperata()
+        {
+            using (var t = new Telefono(tablet: true))
+            {
+                t.Configura();
+                t.Accedi();
+                t.Tocca(@"^2 \|");
+                t.Attendi(@"TAVOLO 2\n");
+                t.Tocca("Pizze");
+                t.Tocca(@"^\+$");
+                t.Tocca("BackButton");
+                t.Tocca(@"^2 \|");
+                t.Attendi("---- HAI UNA COMANDA[\\s\\S]*RECUPERA COMANDA");
+                t.Rispondi("RECUPERA COMANDA");
+                t.Attendi(@"TAVOLO 2\n[\s\S]*Bevande");
+                Thread.Sleep(500);
+                Assert.Single(Regex.Matches(t.Testo, "Antipasti"));
+                var db = Engine.Instance.LiteDb;
+                var bozza = db.GetCollection<VenditaAperta>().FindOne(x => x.IdTavolo == "2");
+                Assert.Single(db.GetCollection<RigaVendita>().Find(x => x.IdVendita == bozza.Id));
             }
         }
 

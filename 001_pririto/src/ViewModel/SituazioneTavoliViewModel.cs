@@ -113,14 +113,17 @@ namespace pririto.ViewModel
                             }
                         }
 
+                        // The order in progress is this table's, as PresaComanda.Recupera makes it on the phone.
+                        PresaComanda.Instance.IdTavolo = this.TavoloSelezionato.Id;
+                        PresaComanda.Instance.Dettaglio.Clear();
                         if (recupera)
                         {
                             //vecchia comanda
                             var vendita = Engine.Instance.LiteDb.GetCollection<VenditaAperta>().FindOne(x => x.IdTavolo == this.TavoloSelezionato.Id);
+                            PresaComanda.Instance.Id = vendita.Id;
 
                             var vm = new InserisciVenditaTavoloPageViewModel();
                             var righe = Engine.Instance.LiteDb.GetCollection<RigaVendita>().Find(x => x.IdVendita == vendita.Id).ToList();
-                            vm.Init();
                             foreach (var item in righe)
                             {
                                 // Groups the saved rows by Uscita, creating one
@@ -157,6 +160,7 @@ namespace pririto.ViewModel
                             vendita.IdOperatore = Sessione.Operatore.Id;
                             vendita.Tipo = TipoServizio.Tavola;
                             Engine.Instance.LiteDb.GetCollection<VenditaAperta>().Insert(vendita);
+                            PresaComanda.Instance.Id = vendita.Id;
                             var vm = new InserisciVenditaTavoloPageViewModel();
                             Engine.Instance.LiteDb.GetCollection<RigaVendita>().DeleteMany(x => x.IdVendita == vendita.Id);
 
@@ -194,16 +198,17 @@ namespace pririto.ViewModel
                         }
                     }
 
+                    PresaComanda.Instance.IdTavolo = this.TavoloSelezionato.Id;
+                    PresaComanda.Instance.Dettaglio.Clear();
                     if (recupera)
                     {
                         //vecchia comanda
                         var vendita = Engine.Instance.LiteDb.GetCollection<VenditaAperta>().FindOne(x => x.IdTavolo == this.TavoloSelezionato.Id);
 
-                        PresaComanda.Instance.IdTavolo = vendita.IdTavolo;
+                        PresaComanda.Instance.Id = vendita.Id;
 
                         var vm = new InserisciVenditaTavoloPageViewModel();
                         var righe = Engine.Instance.LiteDb.GetCollection<RigaVendita>().Find(x => x.IdVendita == vendita.Id).ToList();
-                        vm.Init();
                         foreach (var item in righe)
                         {
                             var uscita = PresaComanda.Instance.Dettaglio.Where(x => x.Uscita == item.Uscita).FirstOrDefault();
@@ -238,6 +243,7 @@ namespace pririto.ViewModel
                         vendita.IdOperatore = Sessione.Operatore.Id;
                         vendita.Tipo = TipoServizio.Tavola;
                         Engine.Instance.LiteDb.GetCollection<VenditaAperta>().Insert(vendita);
+                        PresaComanda.Instance.Id = vendita.Id;
                         var vm = new InserisciVenditaTavoloPageViewModel();
                         Engine.Instance.LiteDb.GetCollection<RigaVendita>().DeleteMany(x => x.IdVendita == vendita.Id);
 
