@@ -85,8 +85,12 @@ namespace pririto.Tests
             Esegui("type " + Numero(campo, n) + " " + testo);
         }
 
+        /// <summary>
+        /// Answers the dialog on top, once there is one.
+        /// </summary>
         public void Rispondi(string risposta)
         {
+            Attendi("^---- ");
             Esegui(risposta);
         }
 
