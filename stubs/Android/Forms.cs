@@ -39,7 +39,7 @@ namespace Xamarin.Forms.Platform.Android
         protected void LoadApplication(Application application)
         {
             _application = application;
-            Schermo.Corrente.Mostra(this, application);
+            Schermo.Corrente.Mostra(this);
             application.SendStart();
         }
 

@@ -77,7 +77,7 @@ namespace Xamarin.Forms.Platform.Android
             Ui.Invoca(() => activity.PerformCreate(null));
         }
 
-        internal void Mostra(FormsAppCompatActivity activity, Application application)
+        internal void Mostra(FormsAppCompatActivity activity)
         {
             _activity = activity;
         }
