@@ -52,8 +52,11 @@ namespace pririto.Tests
                 t.Attendi("Spaghetti alla carbonara");
                 t.Tocca("^3$");
                 t.Tocca(@"^\+$", 3);
+                // The quick add reads the course after a short delay: wait for the line.
+                Assert.True(SpinWait.SpinUntil(() => Db<RigaVendita>().Count() == 1, 5000));
                 t.Tocca("^1$");
                 t.Tocca(@"^\+$", 0);
+                Assert.True(SpinWait.SpinUntil(() => Db<RigaVendita>().Count() == 2, 5000));
                 t.Tocca("^ORDINE$");
                 s = t.Attendi("3a USCITA");
                 Assert.Matches(@"1a USCITA\n1\n\[\d+\] Birra alla spina[\s\S]*3a USCITA\n1\n\[\d+\] Spaghetti", s);
