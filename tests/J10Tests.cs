@@ -73,6 +73,8 @@ namespace pririto.Tests
             using (var t = new Telefono())
             {
                 var v = Apri(t);
+                // The carbonara waits in course 3, so the bruschetta goes to an earlier course.
+                v.Righe.Last().Uscita = 3;
                 t.Tocca("Aggiungi Prodotti");
                 t.Tocca("Antipasti");
                 t.Tocca(@"^\+$");
@@ -81,17 +83,17 @@ namespace pririto.Tests
                 t.Tocca("PREPARARE  AL SEGUE USCITA");
                 t.Tocca("completa ordine");
                 t.Attendi("==== HomePage");
-                var riga = v.Righe.Last();
-                Assert.Equal(new object[] { "101", 2, 1m, null }, new object[] { riga.IdProdotto, riga.Uscita, riga.Quantita, riga.DataAlVia });
+                var riga = v.Righe.Single(x => x.IdProdotto == "101");
+                Assert.Equal(new object[] { 2, 1m, null }, new object[] { riga.Uscita, riga.Quantita, riga.DataAlVia });
 
                 ApriTavolo(t);
-                t.Attendi(@"\] 1 \| Bruschetta al pomodoro\n");
-                t.Tocca("Prepara adesso", 1);
+                t.Attendi(@"1a USCITA\n[\s\S]*\n2a USCITA\n\[\d+\] Prepara adesso\n\[\d+\] 1 \| Bruschetta al pomodoro\n3a USCITA\n\[\d+\] Prepara adesso\n\[\d+\] 1 \| Spaghetti alla carbonara\n");
+                t.Tocca("Prepara adesso", 2);
                 t.Rispondi("CONFERMA");
                 t.Attendi("==== HomePage");
                 Assert.All(v.Righe, r => Assert.NotNull(r.DataAlVia));
                 ApriTavolo(t);
-                t.Attendi(@"\] 1 \| Spaghetti alla carbonara \| \[\d\d:\d\d\]\n\[\d+\] 1 \| Bruschetta al pomodoro \| \[\d\d:\d\d\]\n");
+                t.Attendi(@"\] 1 \| Bruschetta al pomodoro \| \[\d\d:\d\d\]\n3a USCITA\n[\s\S]*\] 1 \| Spaghetti alla carbonara \| \[\d\d:\d\d\]\n");
             }
         }
 
@@ -185,7 +187,8 @@ namespace pririto.Tests
                 t.Tocca("invia alla cassa");
                 t.Attendi("==== VisualizzaVenditaTavoloPage");
                 Assert.Equal(4, v.Coperti);
-                Assert.Equal(new object[] { "100", 2m, true }, new object[] { v.Righe.Last().IdProdotto, v.Righe.Last().Quantita, v.Righe.Last().UsaComeCoperto });
+                var coperti = v.Righe.MaxBy(x => x.Linea);
+                Assert.Equal(new object[] { "100", 2m, true }, new object[] { coperti.IdProdotto, coperti.Quantita, coperti.UsaComeCoperto });
 
                 t.Tocca("Vino rosso");
                 t.Rispondi("RIORDINA");
@@ -194,7 +197,7 @@ namespace pririto.Tests
                 t.Tocca("Gia Al Tavolo");
                 t.Tocca("invia alla cassa");
                 t.Attendi("==== HomePage");
-                var riga = v.Righe.Last();
+                var riga = v.Righe.MaxBy(x => x.Linea);
                 Assert.Equal(new object[] { "402", 2m, true, 4.5m, true }, new object[] { riga.IdProdotto, riga.Quantita, riga.Bicchiere, riga.Prezzo, riga.AlTavolo });
                 t.Attendi(@"\] 1 \| 4 coperti");
             }

@@ -208,6 +208,7 @@ namespace CassaServer
 
         /// <summary>
         /// Appends one batch of lines (one IdComanda) to the sale; a line already there is skipped.
+        /// The sale's lines stay in course order, each course's lines in the order they came.
         /// </summary>
         private void Accogli(VenditaAperta v, IEnumerable<RigaVendita> righe, bool alVia)
         {
@@ -225,6 +226,7 @@ namespace CassaServer
                 riga.DataAlVia = alVia ? ora : (DateTime?)null;
                 v.Righe.Add(riga);
             }
+            v.Righe = v.Righe.OrderBy(x => x.Uscita).ToList();
         }
 
         /// <summary>
