@@ -95,10 +95,13 @@ namespace pririto.Tests
                 t.Tocca("Salame piccante");
                 t.Tocca("^chiudi$");
                 t.Tocca(@"^\+$");
+                t.Tocca("^MENU$");
+                t.Tocca("^BABY$");
+                t.Attendi(Senza("MEZZA PORZIONE"));
                 t.Tocca("^conferma$");
                 t.Tocca("^ORDINE$");
                 var s = t.Attendi("2a USCITA");
-                Assert.Matches(@"2a USCITA\n2\n\[\d+\] Pizza Margherita\n.*\nGIA' AL TAVOLO\nNOTA\nsenza sale\nIMPASTO Impasto integrale\n- Basilico\n\+ Salame piccante\nCottura\nBen cotta", s);
+                Assert.Matches(@"2a USCITA\n2\n\[\d+\] Pizza Margherita\n.*\n\(BABY\)\nGIA' AL TAVOLO\nNOTA\nsenza sale\nIMPASTO Impasto integrale\n- Basilico\n\+ Salame piccante\nCottura\nBen cotta", s);
 
                 t.Tocca("Pizza Margherita");
                 s = t.Attendi("SELEZIONA IMPASTO");
@@ -107,6 +110,8 @@ namespace pririto.Tests
                 t.Tocca("^conferma$");
                 s = t.Attendi(@"2a USCITA\n1\n");
                 Assert.Single(Regex.Matches(s, "Pizza Margherita"));
+                var pizza = Db<RigaVendita>().FindOne(x => x.IdProdotto == "301");
+                Assert.Equal(new object[] { true, 5.00m }, new object[] { pizza.Baby, pizza.Prezzo });
 
                 t.Tocca("^MENU$");
                 t.Tocca("^INDIETRO$");

@@ -30,6 +30,7 @@ namespace pririto.Views
             var grigliaIntestazione = new Grid();
             grigliaIntestazione.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
             grigliaIntestazione.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+            grigliaIntestazione.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
 
             var contenitoreIndietro = new StackLayout
             {
@@ -50,6 +51,11 @@ namespace pririto.Views
             Grid.SetRow(nomeProdotto, 0);
             Grid.SetColumn(nomeProdotto, 1);
             grigliaIntestazione.Children.Add(nomeProdotto);
+
+            var apriMenu = new Button { Text = "MENU", CornerRadius = 8 };
+            apriMenu.SetBinding(Button.CommandProperty, "VisualizzaMenu");
+            Grid.SetColumn(apriMenu, 2);
+            grigliaIntestazione.Children.Add(apriMenu);
 
             var intestazione = new Frame
             {
@@ -320,6 +326,20 @@ namespace pririto.Views
             Grid.SetRowSpan(sfondoMenu, 7);
             grigliaPrincipale.Children.Add(sfondoMenu);
 
+            // Menu
+            var menu = new StackLayout
+            {
+                BackgroundColor = Color.White,
+                Padding = new Thickness(10),
+                Margin = new Thickness(20),
+                VerticalOptions = LayoutOptions.Center
+            };
+            menu.SetBinding(VisualElement.IsVisibleProperty, "MostraMenu");
+            menu.Children.Add(CreaVoceMenu("BABY", "UsaComeBaby", "Baby"));
+            menu.Children.Add(CreaVoceMenu("MEZZA PORZIONE", "ModificaMezzaPorzione", "MezzaPorzione"));
+            Grid.SetRowSpan(menu, 7);
+            grigliaPrincipale.Children.Add(menu);
+
             Content = grigliaPrincipale;
         }
 
@@ -350,6 +370,27 @@ namespace pririto.Views
             trigger.Setters.Add(new Setter { Property = Button.TextColorProperty, Value = Color.White });
             bottone.Triggers.Add(trigger);
             return bottone;
+        }
+
+        /// <summary>
+        /// One entry of the menu: the button runs the command, the check mark beside it shows the
+        /// property that the command turns on and off.
+        /// </summary>
+        private static Grid CreaVoceMenu(string testo, string comando, string proprieta)
+        {
+            var voce = new Grid();
+            voce.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+            voce.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+
+            var bottone = new Button { Text = testo, CornerRadius = 8 };
+            bottone.SetBinding(Button.CommandProperty, comando);
+            voce.Children.Add(bottone);
+
+            var scelta = new CheckBox();
+            scelta.SetBinding(CheckBox.IsCheckedProperty, proprieta);
+            Grid.SetColumn(scelta, 1);
+            voce.Children.Add(scelta);
+            return voce;
         }
 
         /// <summary>
