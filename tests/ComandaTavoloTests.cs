@@ -123,6 +123,11 @@ namespace pririto.Tests
                 t.Attendi(@"\(CALICE\)");
                 var vino = Db<RigaVendita>().FindOne(x => x.IdProdotto == "402");
                 Assert.Equal(4.50m, vino.Prezzo);
+
+                // An option whose record is gone is left out of the editor.
+                Db<OpzioneProdotto>().DeleteAll();
+                t.Tocca("Pizza Margherita");
+                Assert.DoesNotContain("Ben cotta", t.Attendi("SELEZIONA IMPASTO"));
             }
         }
 
@@ -284,6 +289,12 @@ namespace pririto.Tests
                     Assert.Equal(new[] { "x", "z" }, PresaComanda.Instance.Dettaglio[1].Righe.Select(x => x.Id).OrderBy(x => x));
                     PresaComanda.Recupera("7", null);
                 });
+                // A dismissed question keeps the draft.
+                t.Attendi("VUOI RECUPERARLA");
+                t.Rispondi("back");
+                Assert.Equal(3, PresaComanda.Instance.Dettaglio.Sum(x => x.Righe.Count));
+                Assert.Equal(3, Db<RigaVendita>().Count(x => x.IdVendita == id));
+                ui.Invoca(() => PresaComanda.Recupera("7", null));
                 t.Attendi("VUOI RECUPERARLA");
                 t.Rispondi("CREA NUOVA COMANDA");
                 Assert.NotEqual(id, PresaComanda.Instance.Id);

@@ -22,6 +22,8 @@ namespace pririto.Tests
             return v;
         }
 
+        const string Spento = "---- .*(refused|rifiutat)";
+
         [Fact]
         public void J2_Accesso_PinErratoPoiGiusto_SincronizzaIlCatalogo()
         {
@@ -55,7 +57,7 @@ namespace pririto.Tests
             {
                 t.Configura(porta: 1);
                 t.Accedi();
-                t.Attendi("---- .*(refused|rifiutat)");
+                t.Attendi(Spento);
                 t.Rispondi("OK");
                 t.Attendi("INSERISCI IL PIN");
             }
@@ -159,8 +161,42 @@ namespace pririto.Tests
                 t.Attendi(@"\] 1 \| 4 coperti \| 20:00 \| \{#FFD32F2F\}");
                 t.Attendi(@"\] 3 \| 6 coperti \| 20:30");
                 t.Attendi(@"\] 4 \| unito al 3 \| \{#FF000080\}");
+                // A merged table no longer shows its covers.
+                bus.PublishAsync(new TavoloUnitoMessage { IdFiglio = "1", IdPadre = "2" });
+                t.Attendi(@"\] 1 \| unito al 2 \| \{#FF000080\}");
                 bus.PublishAsync(new TavoloLiberatoMessage { Ids = new[] { "1", "2" } });
                 t.Attendi(@"\] 1 \| \{#FF26A69A\}\n.*\] 2 \| \{#FF26A69A\}");
+                // A table moved to another room.
+                bus.PublishAsync(new TavoloSpostatoMessage { IdTavoloPartenza = "3", IdTavoloDestinazione = "12", Coperti = 6 });
+                t.Attendi(@"\] 3 \| \{#FF26A69A\}");
+                t.Tocca("Terrazza");
+                t.Attendi(@"\] 12 \| 6 coperti");
+            }
+        }
+
+        /// <summary>
+        /// The server goes off after the login: the pre-bill tells so, and the refresh empties
+        /// the tables.
+        /// </summary>
+        [Fact]
+        public void Home_ServerSpentoDopoLAccesso_ErroriEGrigliaVuota()
+        {
+            using (var t = new Telefono())
+            {
+                t.Invia("/api/v2/tavoli/ordina", Ordine("1", 2));
+                t.Configura();
+                t.Accedi();
+                t.Tocca(@"^1 \|");
+                t.Attendi("Funzioni Extra");
+                t.SpegniServer();
+                t.Tocca("Funzioni Extra");
+                t.Tocca("Chiedi preconto");
+                t.Attendi(Spento);
+                t.Rispondi("OK");
+                t.Esegui("back");
+                t.Tocca("MENU");
+                t.Tocca("AGGIORNA");
+                t.Attendi(@"\A(?![\s\S]*\] 4B)");
             }
         }
 

@@ -50,6 +50,8 @@ namespace pririto.Tests
 
         public string Testo => Schermo.Testo();
 
+        public void SpegniServer() => _server.StopAsync().GetAwaiter().GetResult();
+
         /// <summary>
         /// The screen once it shows the text (a regular expression).
         /// </summary>

@@ -167,7 +167,12 @@ namespace Xamarin.Forms.Platform.Android
         private void Rispondi(Dialogo dialogo, string riga)
         {
             string esito;
-            if (dialogo.Richiesta)
+            // The back button dismisses a dialog with no choice, as on a phone.
+            if (string.Equals(riga, "back", StringComparison.OrdinalIgnoreCase))
+            {
+                esito = null;
+            }
+            else if (dialogo.Richiesta)
             {
                 esito = riga == dialogo.Annulla ? null : riga;
             }

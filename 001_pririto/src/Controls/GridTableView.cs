@@ -29,7 +29,8 @@ namespace pririto.Controls
                typeof(ICommand),
                typeof(GridTableView),
                null,
-               BindingMode.OneWay
+               BindingMode.OneWay,
+               propertyChanged: (obj, oldValue, newValue) => (obj as GridTableView).Redraw()
            );
 
         public IList ItemsSource
@@ -48,8 +49,8 @@ namespace pririto.Controls
         public int PageSize { get; private set; }
 
         /// <summary>
-        /// Moves the CollectionChanged subscription from the old list to the new one. Assigning a
-        /// new list does not redraw by itself; only a later change to the collection does.
+        /// Moves the CollectionChanged subscription from the old list to the new one, and redraws
+        /// with the new list.
         /// </summary>
         static private void OnItemsSourceChanged(BindableObject obj, object oldValue, object newValue)
         {
@@ -60,6 +61,8 @@ namespace pririto.Controls
 
             if (newValue is INotifyCollectionChanged)
                 (newValue as INotifyCollectionChanged).CollectionChanged += grid.OnCollectionChanged;
+
+            grid.Redraw();
         }
 
         public GridTableView()
@@ -195,9 +198,8 @@ namespace pririto.Controls
             try
             {
                 this.BatchBegin();
-                // An empty source returns before any cell is touched, so every cell keeps its last
-                // contents.
-                if (ItemsSource.OfType<object>().Count() == 0)
+                // Without a source no cell is touched; an empty one clears every cell below.
+                if (ItemsSource == null)
                     return;
 
                 // Every cell is revisited. Index i below Count shows item i, and the others are
@@ -242,6 +244,7 @@ namespace pririto.Controls
                         }
                         tavolo.Text = item.Id;
                         orario.Text = "";
+                        attivo.Text = "";
                         // A joined table shows its parent's Id in the bottom row. Guest count is
                         // shown for Paga and the states after it.
                         if (item.Stato == StatoTavolo.Unito)
@@ -263,10 +266,10 @@ namespace pririto.Controls
                         }
 
                         // Each cell gets one TapGestureRecognizer on its first fill, and later
-                        // redraws change only its parameter. A later change to ItemTapped
-                        // therefore does not reach cells that are already filled.
+                        // redraws set its command, which ItemTapped may have changed, and parameter.
                         if (g.GestureRecognizers.OfType<TapGestureRecognizer>().Count() > 0)
                         {
+                            (g.GestureRecognizers[0] as TapGestureRecognizer).Command = ItemTapped;
                             (g.GestureRecognizers[0] as TapGestureRecognizer).CommandParameter = item;
                         }
                         else

@@ -78,11 +78,11 @@ namespace pririto.Models
             Instance.Id = vendita.Id;
             var righe = Engine.Instance.LiteDb.GetCollection<RigaVendita>().Find(x => x.IdVendita == vendita.Id).ToList();
             // A stored sale with no rows is not offered for recovery. It is discarded like a
-            // refused one, as is a dismissed sheet.
+            // refused one; a dismissed sheet keeps and recovers it.
             if (righe.Count > 0)
             {
                 string response = await Application.Current.MainPage.DisplayActionSheet("HAI UNA COMANDA SU QUESTO TAVOLO. VUOI RECUPERARLA?", null, null, "RECUPERA COMANDA", "CREA NUOVA COMANDA");
-                if (response == "RECUPERA COMANDA")
+                if (response != "CREA NUOVA COMANDA")
                 {
                     conferma_recupero = true;
                 }

@@ -100,7 +100,7 @@ namespace pririto.Models
             if (righe.Count > 0)
             {
                 string response = await Application.Current.MainPage.DisplayActionSheet("HAI UNA COMANDA SU QUESTO TAVOLO. VUOI RECUPERARLA?", null, null, "RECUPERA COMANDA", "CREA NUOVA COMANDA");
-                if (response == "RECUPERA COMANDA")
+                if (response != "CREA NUOVA COMANDA")
                 {
                     conferma_recupero = true;
                 }

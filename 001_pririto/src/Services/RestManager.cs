@@ -68,21 +68,32 @@ namespace pririto.Services
             }
 
             HttpClient client = new HttpClient();
-
-            client.DefaultRequestHeaders.Add("Accept", "application/json");
-            var request = new HttpRequestMessage(HttpMethod.Get, $"http://{ Sessione.Configurazione.Ip }:{ Sessione.Configurazione.Porta }/api/v2/situazione/tavoli");
-
-            request.AggiungiHeaders();
-
-
-            var response = await client.SendAsync(request);
-            if (response.IsSuccessStatusCode)
+            try
             {
-                return Newtonsoft.Json.JsonConvert.DeserializeObject<IEnumerable<ServizioTavolo>>(await response.Content.ReadAsStringAsync());
+
+                client.DefaultRequestHeaders.Add("Accept", "application/json");
+                var request = new HttpRequestMessage(HttpMethod.Get, $"http://{ Sessione.Configurazione.Ip }:{ Sessione.Configurazione.Porta }/api/v2/situazione/tavoli");
+
+                request.AggiungiHeaders();
+
+
+                var response = await client.SendAsync(request);
+                if (response.IsSuccessStatusCode)
+                {
+                    return Newtonsoft.Json.JsonConvert.DeserializeObject<IEnumerable<ServizioTavolo>>(await response.Content.ReadAsStringAsync());
+                }
+                else
+                {
+                    return new List<ServizioTavolo>();
+                }
             }
-            else
+            catch (Exception ex)
             {
                 return new List<ServizioTavolo>();
+            }
+            finally
+            {
+                client.Dispose();
             }
         }
         public static Task<IEnumerable<ServizioTavolo>> GetSituazioneAggiornataAsync()
@@ -176,21 +187,32 @@ namespace pririto.Services
         {
 
             HttpClient client = new HttpClient();
-
-            client.DefaultRequestHeaders.Add("Accept", "application/json");
-            var request = new HttpRequestMessage(HttpMethod.Get, $"http://{ Sessione.Configurazione.Ip }:{ Sessione.Configurazione.Porta }/api/v2/arrivi/lista");
-
-            request.AggiungiHeaders();
-
-
-            var response = await client.SendAsync(request);
-            if (response.IsSuccessStatusCode)
+            try
             {
-                return Newtonsoft.Json.JsonConvert.DeserializeObject<IEnumerable<ServizioTavolo>>(await response.Content.ReadAsStringAsync());
+
+                client.DefaultRequestHeaders.Add("Accept", "application/json");
+                var request = new HttpRequestMessage(HttpMethod.Get, $"http://{ Sessione.Configurazione.Ip }:{ Sessione.Configurazione.Porta }/api/v2/arrivi/lista");
+
+                request.AggiungiHeaders();
+
+
+                var response = await client.SendAsync(request);
+                if (response.IsSuccessStatusCode)
+                {
+                    return Newtonsoft.Json.JsonConvert.DeserializeObject<IEnumerable<ServizioTavolo>>(await response.Content.ReadAsStringAsync());
+                }
+                else
+                {
+                    return new List<ServizioTavolo>();
+                }
             }
-            else
+            catch (Exception ex)
             {
                 return new List<ServizioTavolo>();
+            }
+            finally
+            {
+                client.Dispose();
             }
         }
         public static async Task<OperationResult> EliminaArrivoAsync(EliminaArrivoTavoloRequest arrivo)
@@ -460,7 +482,7 @@ namespace pririto.Services
         }
         public static async Task<OperationResult> RistampaAsync(string id, RistampaComandaRequest model)
         {
-            var client = new HttpClient();
+            using var client = new HttpClient();
             client.DefaultRequestHeaders.Add("Accept", "application/json");
             var request = new HttpRequestMessage(HttpMethod.Post, $"http://{ Sessione.Configurazione.Ip }:{ Sessione.Configurazione.Porta }/api/v2/tavoli/comanda/{id}/ristampa");
             request.AggiungiHeaders();
@@ -695,7 +717,7 @@ namespace pririto.Services
             try
             {
 
-                HttpClient client = new HttpClient();
+                using var client = new HttpClient();
 
                 client.DefaultRequestHeaders.Add("Accept", "application/json");
                 var request = new HttpRequestMessage(HttpMethod.Get, $"http://{ Sessione.Configurazione.Ip }:{ Sessione.Configurazione.Porta }/api/v2/configurazione");
@@ -725,7 +747,7 @@ namespace pririto.Services
         {
             try
             {
-                HttpClient client = new HttpClient();
+                using var client = new HttpClient();
 
                 client.DefaultRequestHeaders.Add("Accept", "application/json");
                 var request = new HttpRequestMessage(HttpMethod.Get, $"http://{ Sessione.Configurazione.Ip }:{ Sessione.Configurazione.Porta }/api/catalogo/categorie");
@@ -760,7 +782,7 @@ namespace pririto.Services
         {
             try
             {
-                HttpClient client = new HttpClient();
+                using var client = new HttpClient();
 
                 client.DefaultRequestHeaders.Add("Accept", "application/json");
                 var request = new HttpRequestMessage(HttpMethod.Get, $"http://{ Sessione.Configurazione.Ip }:{ Sessione.Configurazione.Porta }/api/catalogo/prodotti");
@@ -794,7 +816,7 @@ namespace pririto.Services
         {
             try
             {
-                HttpClient client = new HttpClient();
+                using var client = new HttpClient();
 
                 client.DefaultRequestHeaders.Add("Accept", "application/json");
                 var request = new HttpRequestMessage(HttpMethod.Get, $"http://{ Sessione.Configurazione.Ip }:{ Sessione.Configurazione.Porta }/api/catalogo/ingredienti");
@@ -827,7 +849,7 @@ namespace pririto.Services
         {
             try
             {
-                HttpClient client = new HttpClient();
+                using var client = new HttpClient();
 
                 client.DefaultRequestHeaders.Add("Accept", "application/json");
                 var request = new HttpRequestMessage(HttpMethod.Get, $"http://{ Sessione.Configurazione.Ip }:{ Sessione.Configurazione.Porta }/api/catalogo/ingredienti/associazioni");
@@ -860,7 +882,7 @@ namespace pririto.Services
         {
             try
             {
-                HttpClient client = new HttpClient();
+                using var client = new HttpClient();
 
                 client.DefaultRequestHeaders.Add("Accept", "application/json");
                 var request = new HttpRequestMessage(HttpMethod.Get, $"http://{ Sessione.Configurazione.Ip }:{ Sessione.Configurazione.Porta }/api/catalogo/prodotti/opzioni");
@@ -893,7 +915,7 @@ namespace pririto.Services
         {
             try
             {
-                HttpClient client = new HttpClient();
+                using var client = new HttpClient();
 
                 client.DefaultRequestHeaders.Add("Accept", "application/json");
                 var request = new HttpRequestMessage(HttpMethod.Get, $"http://{ Sessione.Configurazione.Ip }:{ Sessione.Configurazione.Porta }/api/catalogo/prodotti/opzioni/valori");
@@ -926,7 +948,7 @@ namespace pririto.Services
         {
             try
             {
-                HttpClient client = new HttpClient();
+                using var client = new HttpClient();
 
                 client.DefaultRequestHeaders.Add("Accept", "application/json");
                 var request = new HttpRequestMessage(HttpMethod.Get, $"http://{ Sessione.Configurazione.Ip }:{ Sessione.Configurazione.Porta }/api/catalogo/prodotti/opzioni/associazioni");
@@ -959,7 +981,7 @@ namespace pririto.Services
         {
             try
             {
-                HttpClient client = new HttpClient();
+                using var client = new HttpClient();
 
                 client.DefaultRequestHeaders.Add("Accept", "application/json");
                 var request = new HttpRequestMessage(HttpMethod.Get, $"http://{ Sessione.Configurazione.Ip }:{ Sessione.Configurazione.Porta }/api/catalogo/prodotti/impasti");
@@ -992,7 +1014,7 @@ namespace pririto.Services
         {
             try
             {
-                HttpClient client = new HttpClient();
+                using var client = new HttpClient();
 
                 client.DefaultRequestHeaders.Add("Accept", "application/json");
                 var request = new HttpRequestMessage(HttpMethod.Get, $"http://{ Sessione.Configurazione.Ip }:{ Sessione.Configurazione.Porta }/api/catalogo/prodotti/impasti/associazioni");
@@ -1027,7 +1049,7 @@ namespace pririto.Services
 
             try
             {
-                HttpClient client = new HttpClient();
+                using var client = new HttpClient();
 
                 client.DefaultRequestHeaders.Add("Accept", "application/json");
                 var request = new HttpRequestMessage(HttpMethod.Get, $"http://{ Sessione.Configurazione.Ip }:{ Sessione.Configurazione.Porta }/api/v3/asporto/orari");
@@ -1057,17 +1079,19 @@ namespace pririto.Services
         {
             try
             {
-                await GetConfigurazioneAsync();
-                await GetCategorieAsync();
-                await GetProdottiAsync();
-                await GetIngredientiAsync();
-                await GetAssociazioniIngredientiAsync();
-                await GetOpzioniAsync();
-                await GetValoriAsync();
-                await GetAssociazioniProdottoAsync();
-                await GetImpastiAsync();
-                await GetAssociazioniImpastiAsync();
-                return OperationResult.Success();
+                // Every download is tried; the first failure is the result.
+                var risultati = new List<OperationResult>();
+                risultati.Add(await GetConfigurazioneAsync());
+                risultati.Add(await GetCategorieAsync());
+                risultati.Add(await GetProdottiAsync());
+                risultati.Add(await GetIngredientiAsync());
+                risultati.Add(await GetAssociazioniIngredientiAsync());
+                risultati.Add(await GetOpzioniAsync());
+                risultati.Add(await GetValoriAsync());
+                risultati.Add(await GetAssociazioniProdottoAsync());
+                risultati.Add(await GetImpastiAsync());
+                risultati.Add(await GetAssociazioniImpastiAsync());
+                return risultati.FirstOrDefault(x => !x.IsSuccess) ?? OperationResult.Success();
             }
             catch (Exception ex)
             {
@@ -1080,7 +1104,7 @@ namespace pririto.Services
         {
             try
             {
-                HttpClient client = new HttpClient();
+                using var client = new HttpClient();
 
                 client.DefaultRequestHeaders.Add("Accept", "application/json");
                 var request = new HttpRequestMessage(HttpMethod.Get, $"http://{ Sessione.Configurazione.Ip }:{ Sessione.Configurazione.Porta }/api/v3/asporto/lista");

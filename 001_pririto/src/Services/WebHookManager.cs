@@ -13,10 +13,9 @@ namespace pririto.Services
     public static class WebHookManager
     {
         /// <summary>
-        /// Built once, when the class is first used, so later changes to Sessione.Configurazione
-        /// are not picked up.
+        /// Built at each use, so changes to Sessione.Configurazione are picked up.
         /// </summary>
-        static string base_url = $"http://{Sessione.Configurazione.Ip}:{Sessione.Configurazione.Porta}";
+        static string base_url => $"http://{Sessione.Configurazione.Ip}:{Sessione.Configurazione.Porta}";
 
         /// <summary>
         /// Registers this handheld with the till server for product and table notifications.

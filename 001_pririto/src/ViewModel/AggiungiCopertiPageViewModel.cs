@@ -81,8 +81,8 @@ namespace pririto.ViewModel
         public void Load(string idVendita)
         {
             Quantita = 0;
-            // Covers are added on a background task, so Coperti can still be empty right after the
-            // constructor returns.
+            // Covers are read on a background task and added on the main thread, so Coperti can
+            // still be empty right after the constructor returns.
             Task.Factory.StartNew(() =>
             {
                 var righe = Engine.Instance.LiteDb.GetCollection<Prodotto>()
@@ -91,7 +91,7 @@ namespace pririto.ViewModel
                 {
                     // Every cover starts at quantity 0 with Uscita 1. Aliquota falls back to 10
                     // and Reparto to 1 when the product has none.
-                    Coperti.Add(new AggiungiCopertoModel()
+                    Device.BeginInvokeOnMainThread(() => Coperti.Add(new AggiungiCopertoModel()
                     { 
                         Id = IdGenerator.NewId(),
                         Uscita = 1,
@@ -101,7 +101,7 @@ namespace pririto.ViewModel
                         Prezzo = item.PrezzoVenditaIvato,
                         Quantita = 0,
                         Reparto = item.Reparto ?? 1
-                    });
+                    }));
                 }
 
 

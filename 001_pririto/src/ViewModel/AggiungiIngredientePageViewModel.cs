@@ -42,15 +42,19 @@ namespace pririto.ViewModel
                 // Each word narrows the list further, case-insensitively. For example, "pom sec"
                 // keeps only names containing both words. Blank text shows the full list sorted by
                 // name.
-                var prms = Testo.Split(" ".ToCharArray(), System.StringSplitOptions.RemoveEmptyEntries);
+                var prms = (Testo ?? "").Split(" ".ToCharArray(), System.StringSplitOptions.RemoveEmptyEntries);
                 foreach (var parola in prms)
                 {
                     prodotti = prodotti.Where(x => x.Data.Nome.ToLower().Contains(parola.ToLower())).ToList();
                 }
 
-                Ingredienti.Clear();
+                // Ingredienti is bound to the view, so it is refilled on the main thread.
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    Ingredienti.Clear();
 
-                Ingredienti.AddRange(prodotti.OrderBy(x => x.Data.Nome).ToList());
+                    Ingredienti.AddRange(prodotti.OrderBy(x => x.Data.Nome).ToList());
+                });
             });
 
         }

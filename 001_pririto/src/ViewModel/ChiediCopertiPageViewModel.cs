@@ -79,7 +79,8 @@ namespace pririto.ViewModel
         }
 
         /// <summary>
-        /// Load must be called by the caller, and covers are filled on a background task.
+        /// Load must be called by the caller, and covers are read on a background task and added
+        /// on the main thread.
         /// </summary>
         public void Load(string idVendita)
         {
@@ -90,7 +91,7 @@ namespace pririto.ViewModel
                     .Find(x => x.UsaComeCoperto).ToList();
                 foreach (var item in righe)
                 {
-                    Coperti.Add(new AggiungiCopertoModel()
+                    Device.BeginInvokeOnMainThread(() => Coperti.Add(new AggiungiCopertoModel()
                     {
                         Id = IdGenerator.NewId(),
                         Uscita = 1,
@@ -100,7 +101,7 @@ namespace pririto.ViewModel
                         Prezzo = item.PrezzoVenditaIvato,
                         Quantita = 0,
                         Reparto = item.Reparto ?? 1
-                    });
+                    }));
                 }
 
 

@@ -225,16 +225,15 @@ namespace pririto.ViewModel
                     var tavolopartenza = sala.Tavoli.Where(x => message.IdTavoloPartenza == x.Id).FirstOrDefault();
                     if (tavolopartenza != null)
                     {
-                        // The destination is looked up only in the same room as the starting
-                        // table.
-                        var tavolodestinazione = sala.Tavoli.Where(x => message.IdTavoloDestinazione == x.Id).FirstOrDefault();
+                        // The destination may be in another room.
+                        var tavolodestinazione = SituazioneTavoli.Sale.SelectMany(x => x.Tavoli).Where(x => message.IdTavoloDestinazione == x.Id).FirstOrDefault();
                         // The sale id, time and name are read from the starting table, so Occupa
                         // must run before Libera is called on it.
                         tavolodestinazione.Occupa(message.Coperti, tavolopartenza.IdVendita, tavolopartenza.IdOrario, tavolopartenza.Nome);
 
                         tavolopartenza.Libera();
 
-                        if (SituazioneTavoli.SalaSelezionata?.Nome == sala.Nome)
+                        if (SituazioneTavoli.SalaSelezionata?.Nome == sala.Nome || SituazioneTavoli.SalaSelezionata?.Tavoli.Contains(tavolodestinazione) == true)
                         {
                             SituazioneTavoli.OnSalaSelezionata.Execute(sala);
                         }

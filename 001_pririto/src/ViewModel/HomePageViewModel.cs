@@ -106,7 +106,7 @@ namespace pririto.ViewModel
             await Task.Delay(100);
             TavoloSelezionato = parameter;
             // A successful result with a null Value means the table has no open sale. A failed
-            // result opens no page.
+            // result opens no page and shows its message.
             var result = await RestManager.GetVenditaByIdTavoloAsync(TavoloSelezionato.Id);
             if (result.IsSuccess)
             {
@@ -114,7 +114,7 @@ namespace pririto.ViewModel
                 {
                     var vendita = result.Value;
                     // The isBusy flag keeps repeated taps from pushing the same page twice.
-                    if(isBusy) return;
+                    if(isBusy) { UserDialogs.Instance.HideLoading(); return; }
                     isBusy = true;
                     var page = new VisualizzaVenditaTavoloPage();
                     await Application.Current.MainPage.Navigation.PushAsync(page);
@@ -149,17 +149,18 @@ namespace pririto.ViewModel
                     else if (action == "ELIMINA ARRIVO")
                     {
                         // An arrival is removed by freeing the table with an empty reason.
-                        await RestManager.PulisciAsync(new LiberaTavoloRequest()
+                        var esito = await RestManager.PulisciAsync(new LiberaTavoloRequest()
                         {
                             IdTavolo = TavoloSelezionato.Id,
                             IdOperatore = Sessione.Operatore.Id,
                             Motivo = string.Empty
                         });
+                        if (!esito.IsSuccess) await UserDialogs.Instance.AlertAsync(esito.Message);
                     }
                 }
                 else
                 {
-                    if(isBusy) return;
+                    if(isBusy) { UserDialogs.Instance.HideLoading(); return; }
                     isBusy = true;
                     PresaComanda.Recupera(TavoloSelezionato.Id, null);
                     var viewModel = new InserisciVenditaTavoloPageViewModel();
@@ -172,6 +173,7 @@ namespace pririto.ViewModel
               
             }
             UserDialogs.Instance.HideLoading();
+            if (!result.IsSuccess) await UserDialogs.Instance.AlertAsync(result.Message);
         }
 
         /// <summary>
@@ -440,13 +442,13 @@ namespace pririto.ViewModel
                     var tavoloDa = sala.Tavoli.Where(x => message.IdTavoloPartenza == x.Id).FirstOrDefault();
                     if (tavoloDa != null)
                     {
-                        // The destination is looked up only in the same room as the source table.
-                        var tavoloA = sala.Tavoli.Where(x => message.IdTavoloDestinazione == x.Id).FirstOrDefault();
+                        // The destination may be in another room.
+                        var tavoloA = Sale.SelectMany(x => x.Tavoli).Where(x => message.IdTavoloDestinazione == x.Id).FirstOrDefault();
                         // The sale, timetable and name are read from the source before Libera runs
                         // on it.
                         tavoloA.Occupa(message.Coperti, tavoloDa.IdVendita, tavoloDa.IdOrario, tavoloDa.Nome);
                         tavoloDa.Libera();
-                        if (SalaSelezionata?.Nome == sala.Nome)
+                        if (SalaSelezionata?.Nome == sala.Nome || SalaSelezionata?.Tavoli.Contains(tavoloA) == true)
                         {
                             OnSalaSelezionata.Execute(sala);
                         }

@@ -77,11 +77,12 @@ namespace pririto.ViewModel
             {
                 await Application.Current.MainPage.Navigation.PopModalAsync();
 
-                await RestManager.EliminaArrivoAsync(new EliminaArrivoTavoloRequest
+                var esito = await RestManager.EliminaArrivoAsync(new EliminaArrivoTavoloRequest
                 {
                     IdTavolo = args.Id,
                     IdOperatore = Sessione.Operatore.Id
                 });
+                if (!esito.IsSuccess) await UserDialogs.Instance.AlertAsync(esito.Message);
             }
         }
 

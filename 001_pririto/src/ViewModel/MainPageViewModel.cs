@@ -76,7 +76,12 @@ namespace pririto.ViewModel
                 {
                     Sessione.Operatore = result.Value ?? result.Result;
 
-                    await RestManager.SincronizzaAsync();
+                    var sincronizzazione = await RestManager.SincronizzaAsync();
+                    if (!sincronizzazione.IsSuccess)
+                    {
+                        UserDialogs.Instance.HideLoading();
+                        await UserDialogs.Instance.AlertAsync(sincronizzazione.Message);
+                    }
 
                     Application.Current.MainPage = new NavigationPage(Device.Idiom == TargetIdiom.Tablet
                         ? (Page)new HomePage_Tablet { BindingContext = new HomePageTabletViewModel() }
@@ -89,8 +94,10 @@ namespace pririto.ViewModel
 
                 return;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                UserDialogs.Instance.HideLoading();
+                await UserDialogs.Instance.AlertAsync(ex.Message);
                 return;
             }
             finally

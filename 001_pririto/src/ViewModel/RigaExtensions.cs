@@ -125,7 +125,7 @@ namespace pririto.ViewModel
             riga.Bicchiere = s.Bicchiere;
             riga.DataInserimento = DateTime.Now;
             riga.DataModifica = riga.DataInserimento;
-            riga.IdVendita = PresaComanda.Instance.Id;
+            riga.IdVendita = PresaComandaAsporto.Instance.Id;
             riga.Uscita = s.Uscita;
             riga.IdProdotto = s.Prodotto.Id;
             riga.Impasto = s.Impasti.Where(x => x.IsSelected).Select(x => new ImpastoRigaVendita

@@ -42,9 +42,9 @@ namespace pririto.ViewModel
 			await Task.Delay(100);
 
 			RistampaComandaRequest request = new RistampaComandaRequest();
-			// Only checked printers are sent. With none checked, the request carries an empty
-			// list.
-			request.Stampanti = Lista.Where(x => x.IsSelected).Select(x => x.Data.Id).ToList();
+			// Only checked printers are sent. With none checked, or the printers not loaded, the
+			// request carries an empty list.
+			request.Stampanti = (Lista ?? new List<SelectableData<Stampante>>()).Where(x => x.IsSelected).Select(x => x.Data.Id).ToList();
 
 			var result = await RestManager.RistampaAsync(Id, request);
 

@@ -111,8 +111,10 @@ namespace pririto.ViewModel
 				}
 				else
 				{
-					// Any open sale for this table is removed before the new one is inserted, so
-					// only the new sale remains for this table.
+					// Any open sale for this table is removed, with its lines, before the new one is
+					// inserted, so only the new sale remains for this table.
+					foreach (var vecchia in Engine.Instance.LiteDb.GetCollection<VenditaAperta>().Find(x => x.IdTavolo == args.Id).ToList())
+						Engine.Instance.LiteDb.GetCollection<RigaVendita>().DeleteMany(x => x.IdVendita == vecchia.Id);
 					Engine.Instance.LiteDb.GetCollection<VenditaAperta>().DeleteMany(x => x.IdTavolo == args.Id);
 
 					VenditaAperta v = new VenditaAperta();
@@ -136,7 +138,8 @@ namespace pririto.ViewModel
 			else if (scelta == "LIBERA IL TAVOLO")
 			{
 
-				await RestManager.EliminaArrivoAsync(new Requests.EliminaArrivoTavoloRequest() { IdTavolo = args.Id, IdOperatore = Sessione.Operatore.Id });
+				var esito = await RestManager.EliminaArrivoAsync(new Requests.EliminaArrivoTavoloRequest() { IdTavolo = args.Id, IdOperatore = Sessione.Operatore.Id });
+				if (esito.IsSuccess) Load(); else await Acr.UserDialogs.UserDialogs.Instance.AlertAsync(esito.Message);
 
 			}
 

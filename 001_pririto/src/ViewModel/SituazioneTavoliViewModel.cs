@@ -67,7 +67,7 @@ namespace pririto.ViewModel
             var response = await RestManager.GetVenditaByIdTavoloAsync(this.TavoloSelezionato.Id);
             // The else binds to the inner null check: it runs only when the request succeeded and
             // the table has no open sale. A failed request skips both branches and goes straight
-            // to HideLoading.
+            // to HideLoading and its message.
             if (response.IsSuccess)
             if (response.Value != null)
             {
@@ -150,6 +150,8 @@ namespace pririto.ViewModel
                         else
                         {
                             //pulisco la vecchia comanda
+                            foreach (var vecchia in Engine.Instance.LiteDb.GetCollection<VenditaAperta>().Find(x => x.IdTavolo == this.TavoloSelezionato.Id).ToList())
+                                Engine.Instance.LiteDb.GetCollection<RigaVendita>().DeleteMany(x => x.IdVendita == vecchia.Id);
                             Engine.Instance.LiteDb.GetCollection<VenditaAperta>().DeleteMany(x => x.IdTavolo == this.TavoloSelezionato.Id);
 
 
@@ -175,14 +177,15 @@ namespace pririto.ViewModel
                     }
                     else if (selezione == "LIBERA TAVOLO")
                     {
-                        // Frees the table on the server with an empty reason; the response is not
-                        // read and the layout is not reloaded here.
-                        await RestManager.PulisciAsync(new LiberaTavoloRequest()
+                        // Frees the table on the server with an empty reason; a refusal is shown, and
+                        // the layout is not reloaded here.
+                        var esito = await RestManager.PulisciAsync(new LiberaTavoloRequest()
                         {
                             IdTavolo = TavoloSelezionato.Id,
                             IdOperatore = Sessione.Operatore.Id,
                             Motivo = ""
                         });
+                        if (!esito.IsSuccess) await UserDialogs.Instance.AlertAsync(esito.Message);
                     }
                 }
                 else
@@ -233,6 +236,8 @@ namespace pririto.ViewModel
                     else
                     {
                         //pulisco la vecchia comanda
+                        foreach (var vecchia in Engine.Instance.LiteDb.GetCollection<VenditaAperta>().Find(x => x.IdTavolo == this.TavoloSelezionato.Id).ToList())
+                            Engine.Instance.LiteDb.GetCollection<RigaVendita>().DeleteMany(x => x.IdVendita == vecchia.Id);
                         Engine.Instance.LiteDb.GetCollection<VenditaAperta>().DeleteMany(x => x.IdTavolo == this.TavoloSelezionato.Id);
 
 
@@ -259,6 +264,7 @@ namespace pririto.ViewModel
             }
             // Reached after every branch that completes, including a failed request.
             UserDialogs.Instance.HideLoading();
+            if (!response.IsSuccess) await UserDialogs.Instance.AlertAsync(response.Message);
         }
 
         private void ExecuteOnSalaSelezionata()

@@ -139,7 +139,7 @@ namespace pririto.ViewModel
 
                     // Only spaces separate words. RemoveEmptyEntries stops repeated spaces from
                     // producing empty words.
-                    foreach (var parola in Testo.Split(" ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries))
+                    foreach (var parola in (Testo ?? "").Split(" ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries))
                     {
                         // Since C# 5 each foreach iteration has its own parola, so each clause
                         // keeps its own word.
@@ -424,7 +424,7 @@ namespace pririto.ViewModel
 
         /// <summary>
         /// Loads top-level categories (IdPadre null), ordered by Numero and then by Nome, on a
-        /// background task.
+        /// background task, and adds them on the main thread.
         /// </summary>
         public void Init()
         {
@@ -434,7 +434,7 @@ namespace pririto.ViewModel
                     .GetCollection<Categoria>()
                     .Find(x => x.IdPadre == null).OrderBy(x => x.Numero).ThenBy(x => x.Nome).ToList())
                 {
-                    Categorie.Add(c);
+                    Device.BeginInvokeOnMainThread(() => Categorie.Add(c));
                 }
             });
         }

@@ -106,7 +106,7 @@ namespace pririto.ViewModel
                 // The subcategory list is replaced only when the new category has subcategories;
                 // otherwise the previous list and the MostraSottoCategoria flag are left as they
                 // were.
-                if(_categoriaSelezionata.SottoCategorie.Count > 0)
+                if(_categoriaSelezionata != null && _categoriaSelezionata.SottoCategorie.Count > 0)
                 {
                     SottoCategorie.Clear();
                     foreach(var sc in _categoriaSelezionata.SottoCategorie)
@@ -211,7 +211,7 @@ namespace pririto.ViewModel
                     // Each word must appear in the product name: "pizza mar" keeps only names
                     // containing both "pizza" and "mar". With no words the filter stays True and
                     // every product is returned.
-                    string[] testi = Testo.Split(" ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                    string[] testi = (Testo ?? "").Split(" ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
                     foreach (var parola in testi)
                     {
                         filtro = filtro.And(x => x.Nome.Contains(parola));
@@ -381,6 +381,9 @@ namespace pririto.ViewModel
             {
                 var opzione = Engine.Instance.LiteDb.GetCollection<OpzioneProdotto>().FindById(assoc.IdOpzione);
                 var valori = Engine.Instance.LiteDb.GetCollection<OpzioneProdottoValore>().Find(x => x.IdOpzione == assoc.IdOpzione).ToList();
+                // An option whose record is missing is left out of the editor, as in VaiARiga.
+                if (opzione == null)
+                    continue;
 
                 OpzioneProdottoViewModel opzione_dto = new OpzioneProdottoViewModel();
 
@@ -474,7 +477,7 @@ namespace pririto.ViewModel
                 // Only top-level categories (no parent), ordered by Numero and then by name.
                 foreach (var categoria in Engine.Instance.LiteDb.GetCollection<Categoria>().Find(x => x.IdPadre == null).OrderBy(x => x.Numero).ThenBy(x => x.Nome).ToList())
                 {
-                    Categorie.Add(categoria);
+                    Device.BeginInvokeOnMainThread(() => Categorie.Add(categoria));
                 }
             });
         }

@@ -134,7 +134,7 @@ namespace pririto.ViewModel
             //allinea le altre islas
             await Task.Delay(100);
 
-            var _httpClient = new HttpClient();
+            using var _httpClient = new HttpClient();
             _httpClient.DefaultRequestHeaders.Add("Accept", "application/json");
             var req = new HttpRequestMessage(HttpMethod.Post, $"http://{Sessione.Configurazione.Ip}:{Sessione.Configurazione.Porta}/api/v2/tavoli/preconto");
             var connection = new ChiediPrecontoRequest()
@@ -144,12 +144,22 @@ namespace pririto.ViewModel
 
             req.Content = new StringContent(JsonConvert.SerializeObject(connection));
 
-            HttpResponseMessage res = await _httpClient.SendAsync(req);
+            HttpResponseMessage res;
+            try
+            {
+                res = await _httpClient.SendAsync(req);
+            }
+            catch (System.Exception ex)
+            {
+                UserDialogs.Instance.HideLoading();
+                await UserDialogs.Instance.AlertAsync(ex.Message);
+                return;
+            }
 
             UserDialogs.Instance.HideLoading();
 
             // Only a successful server result clears the cached rows and leaves the screen; a
-            // failed OperationResult shows its message and keeps the page open.
+            // failed request or OperationResult shows its message and keeps the page open.
             if (res.IsSuccessStatusCode)
             {
                 var res3 = JsonConvert.DeserializeObject<OperationResult>(await res.Content.ReadAsStringAsync());
@@ -164,6 +174,10 @@ namespace pririto.ViewModel
                 {
                     await UserDialogs.Instance.AlertAsync(res3.Message);
                 }
+            }
+            else
+            {
+                await UserDialogs.Instance.AlertAsync(await res.Content.ReadAsStringAsync());
             }
         }
 
@@ -268,11 +282,17 @@ namespace pririto.ViewModel
             if (result.Ok)
             {
                 UserDialogs.Instance.ShowLoading(null);
-                await RestManager.AliasTavoloAsync(new AliasTavoloRequest()
+                var esito = await RestManager.AliasTavoloAsync(new AliasTavoloRequest()
                 {
                     IdTavolo = IdTavolo,
                     Nome = result.Value,
                 });
+                if (!esito.IsSuccess)
+                {
+                    UserDialogs.Instance.HideLoading();
+                    await UserDialogs.Instance.AlertAsync(esito.Message);
+                    return;
+                }
             }
 
             this.ChiudiPopUp.Execute(null);
