@@ -175,8 +175,8 @@ namespace pririto.Tests
         }
 
         /// <summary>
-        /// The server goes off after the login: the pre-bill tells so, and the refresh empties
-        /// the tables.
+        /// The server goes off after the login: the pre-bill and the reprint tell so, and the
+        /// refresh empties the tables.
         /// </summary>
         [Fact]
         public void Home_ServerSpentoDopoLAccesso_ErroriEGrigliaVuota()
@@ -193,6 +193,12 @@ namespace pririto.Tests
                 t.Tocca("Chiedi preconto");
                 t.Attendi(Spento);
                 t.Rispondi("OK");
+                t.Tocca("Funzioni Extra");
+                t.Tocca("Ristampa");
+                t.Tocca("invia la stampa");
+                t.Attendi(Spento);
+                t.Rispondi("OK");
+                t.Esegui("back");
                 t.Esegui("back");
                 t.Tocca("MENU");
                 t.Tocca("AGGIORNA");

@@ -483,18 +483,25 @@ namespace pririto.Services
         public static async Task<OperationResult> RistampaAsync(string id, RistampaComandaRequest model)
         {
             using var client = new HttpClient();
-            client.DefaultRequestHeaders.Add("Accept", "application/json");
-            var request = new HttpRequestMessage(HttpMethod.Post, $"http://{ Sessione.Configurazione.Ip }:{ Sessione.Configurazione.Porta }/api/v2/tavoli/comanda/{id}/ristampa");
-            request.AggiungiHeaders();
-            request.Content = new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(model));
-            var response = await client.SendAsync(request);
-            if (response.IsSuccessStatusCode)
+            try
             {
-                return OperationResult.Success();
+                client.DefaultRequestHeaders.Add("Accept", "application/json");
+                var request = new HttpRequestMessage(HttpMethod.Post, $"http://{ Sessione.Configurazione.Ip }:{ Sessione.Configurazione.Porta }/api/v2/tavoli/comanda/{id}/ristampa");
+                request.AggiungiHeaders();
+                request.Content = new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(model));
+                var response = await client.SendAsync(request);
+                if (response.IsSuccessStatusCode)
+                {
+                    return OperationResult.Success();
+                }
+                else
+                {
+                    return OperationResult.Failure("impossibile ristampare la comanda");
+                }
             }
-            else
+            catch (Exception ex)
             {
-                return OperationResult.Failure("impossibile ristampare la comanda");
+                return OperationResult.Failure(ex.Message);
             }
         }
         public static async Task<OperationResult> CambiaTotaleAsync(CambiaTotaleRequest model)
