@@ -152,6 +152,12 @@ namespace pririto.Tests
                 Assert.Contains("SCONTO 0.00 EUR\nTOTALE 34.50 EUR", t.Attendi("==== VisualizzaVenditaTavoloPage"));
                 Assert.Empty(v.ScontoMaggiorazione);
 
+                // A total that the till refuses is told.
+                Funzione(t, "Cambia totale");
+                t.Rispondi("-5");
+                t.Attendi("---- TOTALE NON VALIDO");
+                t.Rispondi("OK");
+
                 Funzione(t, "Cambia totale");
                 t.Rispondi("30");
                 t.Attendi("SUBTOTALE 34.50 EUR\nSCONTO 4.50 EUR\nTOTALE 30.00 EUR");

@@ -270,6 +270,10 @@ namespace pririto.ViewModel
                         Vendita.CambiaTotale(valore.Value);
                         this.OnPropertyChanged(nameof(Vendita));
                     }
+                    else
+                    {
+                        await UserDialogs.Instance.AlertAsync(res.Message);
+                    }
                 }
 
                 this.ChiudiPopUp.Execute(null);
