@@ -17,11 +17,11 @@ namespace Zennebex.Cassa.Domain
             DataModifica = DataInserimento;
         }
 
-        [LiteDB.BsonId]
+        [BsonId]
         public string Id { get; set; }
         public bool Preconto { get; set; }
         public TipoServizio Tipo { get; set; }
-        public System.DateTime Data { get; set; } = DateTime.Now;
+        public DateTime Data { get; set; } = DateTime.Now;
         public int? IdOperatore { get; set; }
         public string IdPadre { get; set; }
 
@@ -109,12 +109,12 @@ namespace Zennebex.Cassa.Domain
                         // Within one item the fixed amount is applied before the percentage: 100
                         // less 10 and 10% gives 81.
                         result -= item.Importo.GetValueOrDefault();
-                        result = result - result * (decimal)item.Percentuale.GetValueOrDefault(0) / 100;
+                        result = result - result * item.Percentuale.GetValueOrDefault(0) / 100;
                     }
                     else
                     {
                         result += item.Importo.GetValueOrDefault();
-                        result = result + result * (decimal)item.Percentuale.GetValueOrDefault(0) / 100;
+                        result = result + result * item.Percentuale.GetValueOrDefault(0) / 100;
                     }
                 }
                 // The delivery fee is added after all discounts, so it is never discounted.
@@ -157,7 +157,7 @@ namespace Zennebex.Cassa.Domain
                 {
                     var totaleriga = item.Sum(x => x.Totale);
                     // Taxable amount is rounded to cents away from zero before VAT is derived.
-                    var imponibile = decimal.Round(totaleriga.ScorporaIva(item.Key.Aliquota), 2, System.MidpointRounding.AwayFromZero);
+                    var imponibile = decimal.Round(totaleriga.ScorporaIva(item.Key.Aliquota), 2, MidpointRounding.AwayFromZero);
                     result.Add(new RiepilogoIva()
                     {
                         Aliquota = item.Key.Aliquota,
