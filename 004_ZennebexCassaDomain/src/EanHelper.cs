@@ -12,7 +12,7 @@ namespace Zennebex.Cassa.Domain
         public static int CalcolaCheckSum(this string code)
         {
             // For "123456789012" the weighted sum is 92. The result is (10 - 2) % 10 = 8.
-            var res = code.PadLeft(13, '0').Select((c, i) => (c - 48) * (i % 2 == 0 ? 3 : 1)).Sum();
+            var res = code.PadLeft(13, '0').Select((c, i) => (c - '0') * (i % 2 == 0 ? 3 : 1)).Sum();
             // The outer % 10 turns a result of 10 into 0 when the sum is already a multiple of 10.
             return (10 - res % 10) % 10;
         }
