@@ -11,8 +11,7 @@ namespace Zennebex.Cassa.Domain
         /// </summary>
         public static string RemoveSpecialChars(this string source)
         {
-            var result = source.Replace('\'', ' ').Replace('"', ' ');
-            return result;
+            return source.Replace('\'', ' ').Replace('"', ' ');
         }
 
         /// <summary>

@@ -5,6 +5,8 @@ namespace Zennebex.Cassa.Domain
 {
     public static class StringHelper
     {
+        private const string Caratteri = "abcdefghijklmnopqrstuvwxyz0123456789";
+
         /// <summary>
         /// Builds a lowercase alphanumeric string of the given length; size zero or less gives an
         /// empty string.
@@ -17,7 +19,7 @@ namespace Zennebex.Cassa.Domain
             Random random = new Random();
             for (int i = 0; i < size; i++)
             {
-                char ch = "abcdefghijklmnopqrstuvwxyz0123456789"[random.Next(0, "abcdefghijklmnopqrstuvwxyz0123456789".Length)];
+                char ch = Caratteri[random.Next(0, Caratteri.Length)];
                 builder.Append(ch);
             }
             return builder.ToString();
