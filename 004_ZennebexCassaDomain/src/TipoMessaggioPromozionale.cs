@@ -6,7 +6,7 @@ namespace Zennebex.Cassa.Domain
     public static class TipoMessaggioPromozionale
     {
         public const string TESTO = "TESTO";
-        public const string BARCODDE = "BARCODE";
+        public const string BARCODE = "BARCODE";
         public const string QRCODE = "QRCODE";
     }
 }
