@@ -119,7 +119,7 @@ namespace pririto.Views
 				var valori = new StackLayout();
 				Grid.SetRow(valori, 1);
 				valori.SetBinding(BindableLayout.ItemsSourceProperty, "Valori");
-				BindableLayout.SetItemTemplate(valori, new DataTemplate(new TemplateHost.ItemTemplate().LoadDataTemplate));
+				BindableLayout.SetItemTemplate(valori, new DataTemplate(CreateValoreView));
 				grid.Children.Add(valori);
 
 				return grid;
