@@ -38,11 +38,11 @@ namespace pririto.Commands
               _isBusy = true;
 
               UserDialogs.Instance.ShowLoading();
-              RegistraVenditaAsportoPage tavoloPage = new RegistraVenditaAsportoPage();
+              RegistraVenditaAsportoPage asportoPage = new RegistraVenditaAsportoPage();
               var vm = new RegistraVenditaAsportoPageViewModel();
-              tavoloPage.BindingContext = vm;
+              asportoPage.BindingContext = vm;
 
-              await Application.Current.MainPage.Navigation.PushAsync(tavoloPage);
+              await Application.Current.MainPage.Navigation.PushAsync(asportoPage);
               // Init runs only after the push has completed.
               vm.Init();
               _isBusy = false;

@@ -338,7 +338,7 @@ namespace pririto.Services
                 client.Dispose();
             }
         }
-        public static async Task<OperationResult> OccupaAsync(OccupaTavoloRequest vendita)
+        public static async Task<OperationResult> OccupaAsync(OccupaTavoloRequest arrivo)
         {
             var client = new HttpClient();
             try
@@ -349,7 +349,7 @@ namespace pririto.Services
 
                 var request = new HttpRequestMessage(HttpMethod.Post, $"{base_url}/{url}");
                 request.AggiungiHeaders();
-                request.Content = new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(vendita));
+                request.Content = new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(arrivo));
 
                 var response = await client.SendAsync(request);
 
@@ -765,9 +765,9 @@ namespace pririto.Services
                 var response = await client.SendAsync(request);
                 if (response.IsSuccessStatusCode)
                 {
-                    var cat = Newtonsoft.Json.JsonConvert.DeserializeObject<IEnumerable<Categoria>>(await response.Content.ReadAsStringAsync());
+                    var categorie = Newtonsoft.Json.JsonConvert.DeserializeObject<IEnumerable<Categoria>>(await response.Content.ReadAsStringAsync());
                     Engine.Instance.LiteDb.DropCollection(nameof(Categoria));
-                    Engine.Instance.LiteDb.GetCollection<Categoria>().Insert(cat);
+                    Engine.Instance.LiteDb.GetCollection<Categoria>().Insert(categorie);
                     Engine.Instance.LiteDb.GetCollection<Categoria>().EnsureIndex(x => x.Numero, false);
                     return OperationResult.Success();
                 }
@@ -800,9 +800,9 @@ namespace pririto.Services
                 var response = await client.SendAsync(request);
                 if (response.IsSuccessStatusCode)
                 {
-                    var cat = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Prodotto>>(await response.Content.ReadAsStringAsync());
+                    var prodotti = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Prodotto>>(await response.Content.ReadAsStringAsync());
                     Engine.Instance.LiteDb.DropCollection(nameof(Prodotto));
-                    Engine.Instance.LiteDb.GetCollection<Prodotto>().Insert(cat);
+                    Engine.Instance.LiteDb.GetCollection<Prodotto>().Insert(prodotti);
                     Engine.Instance.LiteDb.GetCollection<Prodotto>().EnsureIndex("Nome", "LOWER($.Nome)");
                     Engine.Instance.LiteDb.GetCollection<Prodotto>().EnsureIndex(x => x.Categorie, false);
                     return OperationResult.Success();
@@ -834,9 +834,9 @@ namespace pririto.Services
                 var response = await client.SendAsync(request);
                 if (response.IsSuccessStatusCode)
                 {
-                    var cat = Newtonsoft.Json.JsonConvert.DeserializeObject<IEnumerable<Ingrediente>>(await response.Content.ReadAsStringAsync());
+                    var ingredienti = Newtonsoft.Json.JsonConvert.DeserializeObject<IEnumerable<Ingrediente>>(await response.Content.ReadAsStringAsync());
                     Engine.Instance.LiteDb.GetCollection<Ingrediente>().DeleteAll();
-                    Engine.Instance.LiteDb.GetCollection<Ingrediente>().Insert(cat);
+                    Engine.Instance.LiteDb.GetCollection<Ingrediente>().Insert(ingredienti);
                     return OperationResult.Success();
                 }
                 else
@@ -867,9 +867,9 @@ namespace pririto.Services
                 var response = await client.SendAsync(request);
                 if (response.IsSuccessStatusCode)
                 {
-                    var cat = Newtonsoft.Json.JsonConvert.DeserializeObject<IEnumerable<AssociazioneIngredienteProdotto>>(await response.Content.ReadAsStringAsync());
+                    var associazioni = Newtonsoft.Json.JsonConvert.DeserializeObject<IEnumerable<AssociazioneIngredienteProdotto>>(await response.Content.ReadAsStringAsync());
                     Engine.Instance.LiteDb.GetCollection<AssociazioneIngredienteProdotto>().DeleteAll();
-                    Engine.Instance.LiteDb.GetCollection<AssociazioneIngredienteProdotto>().Insert(cat);
+                    Engine.Instance.LiteDb.GetCollection<AssociazioneIngredienteProdotto>().Insert(associazioni);
                     return OperationResult.Success();
                 }
                 else
@@ -900,9 +900,9 @@ namespace pririto.Services
                 var response = await client.SendAsync(request);
                 if (response.IsSuccessStatusCode)
                 {
-                    var cat = Newtonsoft.Json.JsonConvert.DeserializeObject<IEnumerable<OpzioneProdotto>>(await response.Content.ReadAsStringAsync());
+                    var opzioni = Newtonsoft.Json.JsonConvert.DeserializeObject<IEnumerable<OpzioneProdotto>>(await response.Content.ReadAsStringAsync());
                     Engine.Instance.LiteDb.GetCollection<OpzioneProdotto>().DeleteAll();
-                    Engine.Instance.LiteDb.GetCollection<OpzioneProdotto>().Insert(cat);
+                    Engine.Instance.LiteDb.GetCollection<OpzioneProdotto>().Insert(opzioni);
                     return OperationResult.Success();
                 }
                 else
@@ -933,9 +933,9 @@ namespace pririto.Services
                 var response = await client.SendAsync(request);
                 if (response.IsSuccessStatusCode)
                 {
-                    var cat = Newtonsoft.Json.JsonConvert.DeserializeObject<IEnumerable<OpzioneProdottoValore>>(await response.Content.ReadAsStringAsync());
+                    var valori = Newtonsoft.Json.JsonConvert.DeserializeObject<IEnumerable<OpzioneProdottoValore>>(await response.Content.ReadAsStringAsync());
                     Engine.Instance.LiteDb.GetCollection<OpzioneProdottoValore>().DeleteAll();
-                    Engine.Instance.LiteDb.GetCollection<OpzioneProdottoValore>().Insert(cat);
+                    Engine.Instance.LiteDb.GetCollection<OpzioneProdottoValore>().Insert(valori);
                     return OperationResult.Success();
                 }
                 else
@@ -966,9 +966,9 @@ namespace pririto.Services
                 var response = await client.SendAsync(request);
                 if (response.IsSuccessStatusCode)
                 {
-                    var cat = Newtonsoft.Json.JsonConvert.DeserializeObject<IEnumerable<AssociazioneOpzioneProdotto>>(await response.Content.ReadAsStringAsync());
+                    var associazioni = Newtonsoft.Json.JsonConvert.DeserializeObject<IEnumerable<AssociazioneOpzioneProdotto>>(await response.Content.ReadAsStringAsync());
                     Engine.Instance.LiteDb.GetCollection<AssociazioneOpzioneProdotto>().DeleteAll();
-                    Engine.Instance.LiteDb.GetCollection<AssociazioneOpzioneProdotto>().Insert(cat);
+                    Engine.Instance.LiteDb.GetCollection<AssociazioneOpzioneProdotto>().Insert(associazioni);
                     return OperationResult.Success();
                 }
                 else
@@ -999,9 +999,9 @@ namespace pririto.Services
                 var response = await client.SendAsync(request);
                 if (response.IsSuccessStatusCode)
                 {
-                    var cat = Newtonsoft.Json.JsonConvert.DeserializeObject<IEnumerable<Impasto>>(await response.Content.ReadAsStringAsync());
+                    var impasti = Newtonsoft.Json.JsonConvert.DeserializeObject<IEnumerable<Impasto>>(await response.Content.ReadAsStringAsync());
                     Engine.Instance.LiteDb.GetCollection<Impasto>().DeleteAll();
-                    Engine.Instance.LiteDb.GetCollection<Impasto>().Insert(cat);
+                    Engine.Instance.LiteDb.GetCollection<Impasto>().Insert(impasti);
                     return OperationResult.Success();
                 }
                 else
@@ -1032,9 +1032,9 @@ namespace pririto.Services
                 var response = await client.SendAsync(request);
                 if (response.IsSuccessStatusCode)
                 {
-                    var cat = Newtonsoft.Json.JsonConvert.DeserializeObject<IEnumerable<AssociazioneImpastoProdotto>>(await response.Content.ReadAsStringAsync());
+                    var associazioni = Newtonsoft.Json.JsonConvert.DeserializeObject<IEnumerable<AssociazioneImpastoProdotto>>(await response.Content.ReadAsStringAsync());
                     Engine.Instance.LiteDb.GetCollection<AssociazioneImpastoProdotto>().DeleteAll();
-                    Engine.Instance.LiteDb.GetCollection<AssociazioneImpastoProdotto>().Insert(cat);
+                    Engine.Instance.LiteDb.GetCollection<AssociazioneImpastoProdotto>().Insert(associazioni);
                     return OperationResult.Success();
                 }
                 else

@@ -57,8 +57,8 @@ namespace pririto.Services
                 // Success needs both a 2xx status and IsSuccess in the returned body.
                 if (response.IsSuccessStatusCode)
                 {
-                    var rist = JsonConvert.DeserializeObject<OperationResult>(await response.Content.ReadAsStringAsync());
-                    return rist.IsSuccess ? OperationResult.Success() : OperationResult.Failure("impossibile connettersi al server");
+                    var esito = JsonConvert.DeserializeObject<OperationResult>(await response.Content.ReadAsStringAsync());
+                    return esito.IsSuccess ? OperationResult.Success() : OperationResult.Failure("impossibile connettersi al server");
                 }
                 else
                 {

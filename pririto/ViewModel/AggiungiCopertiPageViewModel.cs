@@ -85,9 +85,9 @@ namespace pririto.ViewModel
             // still be empty right after the constructor returns.
             Task.Factory.StartNew(() =>
             {
-                var righe = Engine.Instance.LiteDb.GetCollection<Prodotto>()
+                var prodotti = Engine.Instance.LiteDb.GetCollection<Prodotto>()
                     .Find(x => x.UsaComeCoperto).ToList();
-                foreach (var item in righe)
+                foreach (var item in prodotti)
                 {
                     // Every cover starts at quantity 0 with Uscita 1. Aliquota falls back to 10
                     // and Reparto to 1 when the product has none.

@@ -33,9 +33,9 @@ namespace pririto.ViewModel
         {
             // Only the parameter "bicchiere" sets Bicchiere. Any other value, including null,
             // clears it.
-            UsaComeBicchiere = CommandFactory.Create<string>((paramter) =>
+            UsaComeBicchiere = CommandFactory.Create<string>((parametro) =>
             {
-                if (paramter == "bicchiere")
+                if (parametro == "bicchiere")
                 {
                     Bicchiere = true;
                     return;

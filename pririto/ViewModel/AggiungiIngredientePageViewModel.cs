@@ -37,15 +37,15 @@ namespace pririto.ViewModel
             Task.Factory.StartNew(() =>
             {
 
-                var prodotti = Piu.ToList();
+                var ingredienti = Piu.ToList();
 
                 // Each word narrows the list further, case-insensitively. For example, "pom sec"
                 // keeps only names containing both words. Blank text shows the full list sorted by
                 // name.
-                var prms = (Testo ?? "").Split(" ".ToCharArray(), System.StringSplitOptions.RemoveEmptyEntries);
-                foreach (var parola in prms)
+                var parole = (Testo ?? "").Split(" ".ToCharArray(), System.StringSplitOptions.RemoveEmptyEntries);
+                foreach (var parola in parole)
                 {
-                    prodotti = prodotti.Where(x => x.Data.Nome.ToLower().Contains(parola.ToLower())).ToList();
+                    ingredienti = ingredienti.Where(x => x.Data.Nome.ToLower().Contains(parola.ToLower())).ToList();
                 }
 
                 // Ingredienti is bound to the view, so it is refilled on the main thread.
@@ -53,7 +53,7 @@ namespace pririto.ViewModel
                 {
                     Ingredienti.Clear();
 
-                    Ingredienti.AddRange(prodotti.OrderBy(x => x.Data.Nome).ToList());
+                    Ingredienti.AddRange(ingredienti.OrderBy(x => x.Data.Nome).ToList());
                 });
             });
 
@@ -69,13 +69,13 @@ namespace pririto.ViewModel
             {
                 return;
             }
-            var ele = Piu.Where(x => x.Data.Id == obj.Data.Id).FirstOrDefault();
-            if (ele == null)
+            var ingrediente = Piu.Where(x => x.Data.Id == obj.Data.Id).FirstOrDefault();
+            if (ingrediente == null)
             {
                 return;
             }
             // The item in Piu is found by Id, so the selection survives a new search.
-            ele.IsSelected = !obj.IsSelected;
+            ingrediente.IsSelected = !obj.IsSelected;
             
         }
 

@@ -87,9 +87,9 @@ namespace pririto.ViewModel
             Quantita = 0;
             Task.Factory.StartNew(() =>
             {
-                var righe = Engine.Instance.LiteDb.GetCollection<Prodotto>()
+                var prodotti = Engine.Instance.LiteDb.GetCollection<Prodotto>()
                     .Find(x => x.UsaComeCoperto).ToList();
-                foreach (var item in righe)
+                foreach (var item in prodotti)
                 {
                     Device.BeginInvokeOnMainThread(() => Coperti.Add(new AggiungiCopertoModel()
                     {
@@ -116,7 +116,7 @@ namespace pririto.ViewModel
         {
             if (CopertoSelezionato != null && CopertoSelezionato.Quantita > 0)
             {
-                Quantita = CopertoSelezionato.Quantita.ToInt(); ;
+                Quantita = CopertoSelezionato.Quantita.ToInt();
                 return;
             }
             Quantita = 0;
@@ -164,7 +164,7 @@ namespace pririto.ViewModel
                     // Each line keeps the Id generated in Load, so a new try after a failure
                     // replaces it, and gets Uscita 1 and the current order's Id. IdOperatore is
                     // null when the session has no operator.
-                    var rigaVendiata = new RigaVendita()
+                    var rigaVendita = new RigaVendita()
                     {
                         Id = riga.Id,
                         Uscita = 1,
@@ -179,7 +179,7 @@ namespace pririto.ViewModel
                         IdOperatore = Sessione.Operatore?.Id 
                     };
 
-                    PresaComanda.Instance.Dettaglio.Add(rigaVendiata, 1);
+                    PresaComanda.Instance.Dettaglio.Add(rigaVendita, 1);
 
                 }
 

@@ -215,8 +215,7 @@ namespace pririto.ViewModel
                         // Tables with the same Numero are ordered by Suffisso.
                         foreach (var servizioTavolo in gruppo.OrderBy(x => x.Numero).ThenBy(x => x.Suffisso))
                         {
-                            var tmp = servizioTavolo.Copy<TavoloViewModel>();
-                            salaTavolo.Tavoli.Add(tmp);
+                            salaTavolo.Tavoli.Add(servizioTavolo.Copy<TavoloViewModel>());
                         }
 
                         Sale.Add(salaTavolo);

@@ -26,7 +26,7 @@ namespace pririto.ViewModel
         public ImpostazioniPageViewModel()
         {
             SegnaUsaArrivi = CommandFactory.Create(ExecuteUsaArrivi);
-            Conferma = CommandFactory.Create(ExecuteConfermaAsync);
+            Conferma = CommandFactory.Create(ExecuteConferma);
             // With an empty collection, this returns null and the defaults below apply.
             var impostazioni = Engine.Instance.LiteDb.GetCollection<ConfigurazioneClient>().FindOne(Query.All());
             this.Server = impostazioni?.Ip ?? "192.168.1.240";
@@ -81,7 +81,7 @@ namespace pririto.ViewModel
         /// Order matters here. The configuration is saved, the session gets the new configuration,
         /// and the REST manager is resynced before the app returns to the main page.
         /// </summary>
-        private void ExecuteConfermaAsync()
+        private void ExecuteConferma()
         {
             var config = new ConfigurazioneClient();
             config.Ip = this.Server;

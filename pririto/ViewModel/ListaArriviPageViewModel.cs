@@ -48,13 +48,13 @@ namespace pririto.ViewModel
             // The action sheet returns the text of the pressed button, so the branches below
             // compare against these same literals. A label changed here must also change in its
             // comparison.
-            var stringa = await UserDialogs.Instance.ActionSheetAsync("SCEGLI COSA FARE", "ANNULLA", "", null, "PRENDI LA COMANDA", "LIBERA IL TAVOLO");
+            var scelta = await UserDialogs.Instance.ActionSheetAsync("SCEGLI COSA FARE", "ANNULLA", "", null, "PRENDI LA COMANDA", "LIBERA IL TAVOLO");
 
-            if (stringa == "ANNULLA")
+            if (scelta == "ANNULLA")
             {
                 return;
             }
-            else if (stringa == "PRENDI LA COMANDA")
+            else if (scelta == "PRENDI LA COMANDA")
             {
                 // The list is a modal, so it is closed first; the order page is then pushed onto
                 // the main stack where it is visible.
@@ -65,15 +65,15 @@ namespace pririto.ViewModel
                 PresaComanda.Recupera(args.Id, null);
 
                 var vm = new InserisciVenditaTavoloPageViewModel();
-                var x = new RegistraVenditaTavoloPage
+                var page = new RegistraVenditaTavoloPage
                 {
                     BindingContext = vm
                 };
-                await Application.Current.MainPage.Navigation.PushAsync(x);
+                await Application.Current.MainPage.Navigation.PushAsync(page);
                 // Init runs only after the page has been pushed.
                 vm.Init();
             }
-            else if (stringa == "LIBERA IL TAVOLO")
+            else if (scelta == "LIBERA IL TAVOLO")
             {
                 await Application.Current.MainPage.Navigation.PopModalAsync();
 

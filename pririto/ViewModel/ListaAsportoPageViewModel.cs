@@ -36,11 +36,11 @@ namespace pririto.ViewModel
             isBusy = true;
             UserDialogs.Instance.ShowLoading();
 
-            var x = new RegistraVenditaAsportoPage();
+            var page = new RegistraVenditaAsportoPage();
             var vm = new RegistraVenditaAsportoPageViewModel();
-            x.BindingContext = vm;
+            page.BindingContext = vm;
 
-            await Application.Current.MainPage.Navigation.PushAsync(x);
+            await Application.Current.MainPage.Navigation.PushAsync(page);
 
             // Init runs only after the page has been pushed.
             vm.Init();

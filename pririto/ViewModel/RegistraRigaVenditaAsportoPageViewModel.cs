@@ -24,9 +24,9 @@ namespace pririto.ViewModel
             Parent = parent;
 
             // Only "bicchiere" sets Bicchiere. Any other parameter, including null, clears it.
-            UsaComeBicchiere = CommandFactory.Create<string>((string paramter) =>
+            UsaComeBicchiere = CommandFactory.Create<string>((string parametro) =>
             {
-                if (paramter == "bicchiere")
+                if (parametro == "bicchiere")
                 {
                     Bicchiere = true;
                     return;
@@ -53,12 +53,12 @@ namespace pririto.ViewModel
                 }
 
                 var viewModel = new AggiungiIngredientePageViewModel(Piu);
-                var x = new AggiungiIngredientePage
+                var page = new AggiungiIngredientePage
                 {
                     BindingContext = viewModel
                 };
 
-                await Application.Current.MainPage.Navigation.PushModalAsync(x);
+                await Application.Current.MainPage.Navigation.PushModalAsync(page);
 
                 // The menu closes only after the modal has been pushed.
                 MostraMenu = false;
@@ -142,8 +142,6 @@ namespace pririto.ViewModel
 
             // The line joins the shared takeaway order before the page is popped.
             PresaComandaAsporto.Instance.Dettaglio.Add(riga);
-
-            var fuu = new ChiediDatiAsportoPageViewModel();
 
             await Xamarin.Forms.Application.Current.MainPage.Navigation.PopAsync();
 

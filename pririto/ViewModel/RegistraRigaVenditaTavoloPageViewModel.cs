@@ -41,8 +41,8 @@ namespace pririto.ViewModel
 
             // Only the parameter "bicchiere" turns on glass serving. Any other value, including
             // null, turns it off, and this decides which price RigaVendita uses.
-            UsaComeBicchiere = CommandFactory.Create<string>((paramter) => {
-                if (paramter == "bicchiere") this.Bicchiere = true;
+            UsaComeBicchiere = CommandFactory.Create<string>((parametro) => {
+                if (parametro == "bicchiere") this.Bicchiere = true;
                 else this.Bicchiere = false;
             });
             // The toggles and the note prompt close the options menu once they have acted.
@@ -55,8 +55,8 @@ namespace pririto.ViewModel
                 // The page receives Piu, the list that RigaVendita later reads for selected extra
                 // ingredients.
                 var vm = new AggiungiIngredientePageViewModel(this.Piu);
-                var v = new AggiungiIngredientePage() { BindingContext = vm };
-                await Application.Current.MainPage.Navigation.PushModalAsync(v);
+                var page = new AggiungiIngredientePage() { BindingContext = vm };
+                await Application.Current.MainPage.Navigation.PushModalAsync(page);
                 MostraMenu = false;
             });
             AumentaQuantita = CommandFactory.Create(() => {

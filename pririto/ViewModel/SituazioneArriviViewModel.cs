@@ -67,9 +67,9 @@ namespace pririto.ViewModel
 				// line. A saved sale with no lines goes straight to a new order.
 				if (Engine.Instance.LiteDb.GetCollection<VenditaAperta>().Exists(x => x.IdTavolo == args.Id) == true)
 				{
-					VenditaAperta v = Engine.Instance.LiteDb.GetCollection<VenditaAperta>().FindOne(x => x.IdTavolo == args.Id);
-					var ve = Engine.Instance.LiteDb.GetCollection<RigaVendita>().Find(x => x.IdVendita == v.Id).ToList();
-					if (ve.Count > 0)
+					VenditaAperta vendita = Engine.Instance.LiteDb.GetCollection<VenditaAperta>().FindOne(x => x.IdTavolo == args.Id);
+					var righe = Engine.Instance.LiteDb.GetCollection<RigaVendita>().Find(x => x.IdVendita == vendita.Id).ToList();
+					if (righe.Count > 0)
 					{
 						recupera = await Acr.UserDialogs.UserDialogs.Instance.ConfirmAsync("HAI UNA COMANDA SU QUESTO TAVOLO. VUOI RECUPERARLA?",null, "RECUPERA COMANDA", "CREA NUOVA COMANDA");
 					}
@@ -81,32 +81,32 @@ namespace pririto.ViewModel
 
 				if (recupera == true)
 				{
-					VenditaAperta v = Engine.Instance.LiteDb.GetCollection<VenditaAperta>().FindOne(x => x.IdTavolo == args.Id);
-					Models.PresaComanda.Instance.Id = v.Id;
+					VenditaAperta vendita = Engine.Instance.LiteDb.GetCollection<VenditaAperta>().FindOne(x => x.IdTavolo == args.Id);
+					Models.PresaComanda.Instance.Id = vendita.Id;
 					var vm = new InserisciVenditaTavoloPageViewModel();
-					var ve = Engine.Instance.LiteDb.GetCollection<RigaVendita>().Find(x => x.IdVendita == v.Id).ToList();
+					var righe = Engine.Instance.LiteDb.GetCollection<RigaVendita>().Find(x => x.IdVendita == vendita.Id).ToList();
 
 				
 
-					foreach (var item in ve)
+					foreach (var item in righe)
 					{
 						// Saved lines are grouped by Uscita, adding a group the first time an
 						// Uscita appears.
-						var u = Models.PresaComanda.Instance.Dettaglio.Where(x => x.Uscita == item.Uscita).FirstOrDefault();
+						var uscita = Models.PresaComanda.Instance.Dettaglio.Where(x => x.Uscita == item.Uscita).FirstOrDefault();
 
-						if(u == null)
+						if(uscita == null)
                         {
-							u = new Models.UscitaVenditaViewModel();
-							u.Uscita = item.Uscita;
-							Models.PresaComanda.Instance.Dettaglio.Add(u);
+							uscita = new Models.UscitaVenditaViewModel();
+							uscita.Uscita = item.Uscita;
+							Models.PresaComanda.Instance.Dettaglio.Add(uscita);
                         }
 
-						u.Righe.Add(item);
+						uscita.Righe.Add(item);
 					}
 
-					var p = new Views.RegistraVenditaTavoloPage();
-					p.BindingContext = vm;
-					await Application.Current.MainPage.Navigation.PushAsync(p);
+					var page = new Views.RegistraVenditaTavoloPage();
+					page.BindingContext = vm;
+					await Application.Current.MainPage.Navigation.PushAsync(page);
 					vm.Init();
 				}
 				else
@@ -117,21 +117,21 @@ namespace pririto.ViewModel
 						Engine.Instance.LiteDb.GetCollection<RigaVendita>().DeleteMany(x => x.IdVendita == vecchia.Id);
 					Engine.Instance.LiteDb.GetCollection<VenditaAperta>().DeleteMany(x => x.IdTavolo == args.Id);
 
-					VenditaAperta v = new VenditaAperta();
-					v.Id = IdGenerator.NewId();
-					v.IdTavolo = args.Id;
-					v.IdOperatore = Sessione.Operatore.Id;
-					v.Tipo = TipoServizio.ServitoAlTavolo;
-					Engine.Instance.LiteDb.GetCollection<VenditaAperta>().Insert(v);
-					Models.PresaComanda.Instance.Id = v.Id;
+					VenditaAperta vendita = new VenditaAperta();
+					vendita.Id = IdGenerator.NewId();
+					vendita.IdTavolo = args.Id;
+					vendita.IdOperatore = Sessione.Operatore.Id;
+					vendita.Tipo = TipoServizio.ServitoAlTavolo;
+					Engine.Instance.LiteDb.GetCollection<VenditaAperta>().Insert(vendita);
+					Models.PresaComanda.Instance.Id = vendita.Id;
 
 					var vm = new InserisciVenditaTavoloPageViewModel();
-					Engine.Instance.LiteDb.GetCollection<RigaVendita>().DeleteMany(x => x.IdVendita == v.Id);
+					Engine.Instance.LiteDb.GetCollection<RigaVendita>().DeleteMany(x => x.IdVendita == vendita.Id);
 
 
-					var p = new Views.RegistraVenditaTavoloPage();
-					p.BindingContext = vm;
-					await Application.Current.MainPage.Navigation.PushAsync(p);
+					var page = new Views.RegistraVenditaTavoloPage();
+					page.BindingContext = vm;
+					await Application.Current.MainPage.Navigation.PushAsync(page);
 					vm.Init();
 				}
 			}

@@ -106,8 +106,8 @@ namespace pririto.ViewModel
                         var recupera = false;
                         if (Engine.Instance.LiteDb.GetCollection<VenditaAperta>().Exists(x => x.IdTavolo == this.TavoloSelezionato.Id))
                         {
-                            var temp = Engine.Instance.LiteDb.GetCollection<VenditaAperta>().FindOne(x => x.IdTavolo == this.TavoloSelezionato.Id);
-                            if (Engine.Instance.LiteDb.GetCollection<RigaVendita>().Find(x => x.IdVendita == temp.Id).ToList().Count > 0)
+                            var salvata = Engine.Instance.LiteDb.GetCollection<VenditaAperta>().FindOne(x => x.IdTavolo == this.TavoloSelezionato.Id);
+                            if (Engine.Instance.LiteDb.GetCollection<RigaVendita>().Find(x => x.IdVendita == salvata.Id).ToList().Count > 0)
                             {
                                 recupera = await UserDialogs.Instance.ConfirmAsync("HAI UNA COMANDA SU QUESTO TAVOLO. VUOI RECUPERARLA?", null, okText: "RECUPERA COMANDA", cancelText: "CREA NUOVA COMANDA");
                             }
@@ -194,8 +194,8 @@ namespace pririto.ViewModel
                     var recupera = false;
                     if (Engine.Instance.LiteDb.GetCollection<VenditaAperta>().Exists(x => x.IdTavolo == this.TavoloSelezionato.Id))
                     {
-                        var temp = Engine.Instance.LiteDb.GetCollection<VenditaAperta>().FindOne(x => x.IdTavolo == this.TavoloSelezionato.Id);
-                        if (Engine.Instance.LiteDb.GetCollection<RigaVendita>().Find(x => x.IdVendita == temp.Id).ToList().Count > 0)
+                        var salvata = Engine.Instance.LiteDb.GetCollection<VenditaAperta>().FindOne(x => x.IdTavolo == this.TavoloSelezionato.Id);
+                        if (Engine.Instance.LiteDb.GetCollection<RigaVendita>().Find(x => x.IdVendita == salvata.Id).ToList().Count > 0)
                         {
                             recupera = await UserDialogs.Instance.ConfirmAsync("HAI UNA COMANDA SU QUESTO TAVOLO. VUOI RECUPERARLA?", null, okText: "RECUPERA COMANDA", cancelText: "CREA NUOVA COMANDA");
                         }
@@ -304,16 +304,15 @@ namespace pririto.ViewModel
                 // A group whose room name is null produces no room, so its tables are not listed.
                 if (sala != null)
                     MainThread.BeginInvokeOnMainThread(() => {
-                        var temp = new SalaTavoloViewModel();
-                        temp.Nome = sala;
+                        var salaTavolo = new SalaTavoloViewModel();
+                        salaTavolo.Nome = sala;
                         // Tables are ordered by number, then suffix: (10,"B"), (2,""), (10,"A")
                         // become 2, 10A, 10B.
                         foreach (var item in gruppo.OrderBy(x => x.Numero).ThenBy(x => x.Suffisso))
                         {
-                            var tavolo = DomainMapper.Copy<TavoloViewModel>(item);
-                            temp.Tavoli.Add(tavolo);
+                            salaTavolo.Tavoli.Add(DomainMapper.Copy<TavoloViewModel>(item));
                         }
-                        this.Sale.Add(temp);
+                        this.Sale.Add(salaTavolo);
 
                     });
             }

@@ -241,7 +241,7 @@ namespace pririto.ViewModel
                 return;
             }
 
-            var register = new RegistaRigaVenditaPage();
+            var page = new RegistaRigaVenditaPage();
 
             // Ingredients linked to the product fill Meno, the list of ingredients that can be
             // removed.
@@ -260,27 +260,27 @@ namespace pririto.ViewModel
             var assoc_op = Engine.Instance.LiteDb.GetCollection<AssociazioneOpzioneProdotto>().Find(x => x.IdProdotto == ProdottoSelezionato.Id).ToList();
             foreach (var item in assoc_op)
             {
-                var op = Engine.Instance.LiteDb.GetCollection<OpzioneProdotto>().FindById(item.IdOpzione);
+                var opzione = Engine.Instance.LiteDb.GetCollection<OpzioneProdotto>().FindById(item.IdOpzione);
                 var valori = Engine.Instance.LiteDb.GetCollection<OpzioneProdottoValore>().Find(x => x.IdOpzione == item.IdOpzione).ToList();
 
-                if (op == null || valori == null)
+                if (opzione == null || valori == null)
                     continue;
 
                 var opzione_dto = new OpzioneProdottoViewModel();
                 opzione_dto.Id = item.IdOpzione;
-                opzione_dto.Nome = op.Nome;
+                opzione_dto.Nome = opzione.Nome;
 
                 valori.ForEach(x => opzione_dto.Valori.Add(new SelectableData<OpzioneProdottoValore>(x)));
 
                 opzioni.Add(opzione_dto);
             }
 
-            var bindable = new RegistraRigaVenditaAsportoPageViewModel(this);
-            bindable.Prodotto = ProdottoSelezionato;
-            bindable.Impasti = new ObservableCollection<SelectableData<Impasto>>(impasti.Select(x => new SelectableData<Impasto>(x)));
-            bindable.Opzioni = new ObservableCollection<OpzioneProdottoViewModel>(opzioni);
-            bindable.Meno = new List<SelectableData<Ingrediente>>(ingredienti.Select(x => new SelectableData<Ingrediente>(x)));
-            bindable.Piu = new List<SelectableData<Ingrediente>>();
+            var vm = new RegistraRigaVenditaAsportoPageViewModel(this);
+            vm.Prodotto = ProdottoSelezionato;
+            vm.Impasti = new ObservableCollection<SelectableData<Impasto>>(impasti.Select(x => new SelectableData<Impasto>(x)));
+            vm.Opzioni = new ObservableCollection<OpzioneProdottoViewModel>(opzioni);
+            vm.Meno = new List<SelectableData<Ingrediente>>(ingredienti.Select(x => new SelectableData<Ingrediente>(x)));
+            vm.Piu = new List<SelectableData<Ingrediente>>();
 
             // Piu collects ingredients from any of the product's categories plus those with no
             // category at all. It is deduplicated by Id. For example, with product categories 3
@@ -289,16 +289,16 @@ namespace pririto.ViewModel
             {
                 foreach (var ingrediente in Engine.Instance.LiteDb.GetCollection<Ingrediente>().Find(x => x.Categorie.Contains(id_categoria) || x.Categorie.Count == 0).OrderBy(x => x.Nome))
                 {
-                    if (bindable.Piu.Where(x => x.Data.Id == ingrediente.Id).Count() == 0)
+                    if (vm.Piu.Where(x => x.Data.Id == ingrediente.Id).Count() == 0)
                     {
-                        bindable.Piu.Add(new SelectableData<Ingrediente>(ingrediente));
+                        vm.Piu.Add(new SelectableData<Ingrediente>(ingrediente));
                     }
                 }
             }
 
-            register.BindingContext = bindable;
+            page.BindingContext = vm;
 
-            await Application.Current.MainPage.Navigation.PushAsync(register);
+            await Application.Current.MainPage.Navigation.PushAsync(page);
 
             UserDialogs.Instance.HideLoading();
             _isbusy = false;
@@ -335,13 +335,13 @@ namespace pririto.ViewModel
             var assoc_op = Engine.Instance.LiteDb.GetCollection<AssociazioneOpzioneProdotto>().Find(x => x.IdProdotto == ProdottoSelezionato.Id).ToList();
             foreach (var item in assoc_op)
             {
-                var op = Engine.Instance.LiteDb.GetCollection<OpzioneProdotto>().FindById(item.IdOpzione);
+                var opzione = Engine.Instance.LiteDb.GetCollection<OpzioneProdotto>().FindById(item.IdOpzione);
                 var valori = Engine.Instance.LiteDb.GetCollection<OpzioneProdottoValore>().Find(x => x.IdOpzione == item.IdOpzione).ToList();
 
 
                 var opzione_dto = new OpzioneProdottoViewModel();
                 opzione_dto.Id = item.IdOpzione;
-                opzione_dto.Nome = op.Nome;
+                opzione_dto.Nome = opzione.Nome;
                 foreach (var valore in valori)
                 {
                     var valore_dto = new SelectableData<OpzioneProdottoValore>(valore);
@@ -357,23 +357,23 @@ namespace pririto.ViewModel
                 opzioni.Add(opzione_dto);
             }
 
-            var register = new RegistaRigaVenditaPage();
-            var bindable = new RegistraRigaVenditaAsportoPageViewModel(this);
-            bindable.Uscita = riga.Uscita;
-            bindable.Prodotto = ProdottoSelezionato;
-            bindable.Impasti = new ObservableCollection<SelectableData<Impasto>>(impasti.Select(x => new SelectableData<Impasto>(x)));
-            bindable.Opzioni = new ObservableCollection<OpzioneProdottoViewModel>(opzioni);
+            var page = new RegistaRigaVenditaPage();
+            var vm = new RegistraRigaVenditaAsportoPageViewModel(this);
+            vm.Uscita = riga.Uscita;
+            vm.Prodotto = ProdottoSelezionato;
+            vm.Impasti = new ObservableCollection<SelectableData<Impasto>>(impasti.Select(x => new SelectableData<Impasto>(x)));
+            vm.Opzioni = new ObservableCollection<OpzioneProdottoViewModel>(opzioni);
 
-            bindable.Meno = new List<SelectableData<Ingrediente>>(ingredienti.Select(x => new SelectableData<Ingrediente>(x)));
-            bindable.Piu = new List<SelectableData<Ingrediente>>();
+            vm.Meno = new List<SelectableData<Ingrediente>>(ingredienti.Select(x => new SelectableData<Ingrediente>(x)));
+            vm.Piu = new List<SelectableData<Ingrediente>>();
 
             foreach (var id_categoria in ProdottoSelezionato.Categorie)
             {
                 foreach (var ingrediente in Engine.Instance.LiteDb.GetCollection<Ingrediente>().Find(x => x.Categorie.Contains(id_categoria) || x.Categorie.Count == 0).OrderBy(x => x.Nome))
                 {
-                    if (bindable.Piu.Where(x => x.Data.Id == ingrediente.Id).Count() == 0)
+                    if (vm.Piu.Where(x => x.Data.Id == ingrediente.Id).Count() == 0)
                     {
-                        bindable.Piu.Add(new SelectableData<Ingrediente>(ingrediente));
+                        vm.Piu.Add(new SelectableData<Ingrediente>(ingrediente));
                     }
                 }
             }
@@ -381,7 +381,7 @@ namespace pririto.ViewModel
             // A dough is pre-selected only when the line has one.
             if (riga.Impasto != null)
             {
-                bindable.Impasti.Where(x => x.Data.Id == riga.Impasto.IdImpasto).FirstOrDefault().IsSelected = true;
+                vm.Impasti.Where(x => x.Data.Id == riga.Impasto.IdImpasto).FirstOrDefault().IsSelected = true;
 
             }
 
@@ -389,24 +389,24 @@ namespace pririto.ViewModel
             // built above.
             foreach (var item in riga.MenoIngrediente)
             {
-                bindable.Meno.Where(x => x.Data.Id == item.IdIngrediente).FirstOrDefault().IsSelected = true;
+                vm.Meno.Where(x => x.Data.Id == item.IdIngrediente).FirstOrDefault().IsSelected = true;
             }
 
             foreach (var item in riga.PiuIngrediente)
             {
-                bindable.Piu.Where(x => x.Data.Id == item.IdIngrediente).FirstOrDefault().IsSelected = true;
+                vm.Piu.Where(x => x.Data.Id == item.IdIngrediente).FirstOrDefault().IsSelected = true;
             }
 
-            bindable.Bicchiere = riga.Bicchiere;
-            bindable.AlTavolo = riga.AlTavolo;
-            bindable.Quantita = riga.Quantita;
+            vm.Bicchiere = riga.Bicchiere;
+            vm.AlTavolo = riga.AlTavolo;
+            vm.Quantita = riga.Quantita;
             // Passing the line's Id lets the page tell an edit apart from a new line.
-            bindable.Id = riga.Id;
-            bindable.Nota = riga.Nota;
-            bindable.Baby = riga.Baby;
-            register.BindingContext = bindable;
+            vm.Id = riga.Id;
+            vm.Nota = riga.Nota;
+            vm.Baby = riga.Baby;
+            page.BindingContext = vm;
 
-            Application.Current.MainPage.Navigation.PushAsync(register);
+            Application.Current.MainPage.Navigation.PushAsync(page);
         }
 
         public ICommand Elimina

@@ -294,13 +294,11 @@ namespace pririto.ViewModel
 
             RegistaRigaVenditaPage page = new RegistaRigaVenditaPage();
 
-            // idsImpasto first holds the product's ingredient ids; it is reused for dough ids a
-            // few lines down.
-            var idsImpasto = Engine.Instance.LiteDb.GetCollection<AssociazioneIngredienteProdotto>().Find(x => x.IdProdotto == ProdottoSelezionato.Id).Select(x => x.IdIngrediente).ToList();
-            var ingredienti = Engine.Instance.LiteDb.GetCollection<Ingrediente>().Find(x => idsImpasto.Contains(x.Id)).ToList();
+            var idsIngrediente = Engine.Instance.LiteDb.GetCollection<AssociazioneIngredienteProdotto>().Find(x => x.IdProdotto == ProdottoSelezionato.Id).Select(x => x.IdIngrediente).ToList();
+            var ingredienti = Engine.Instance.LiteDb.GetCollection<Ingrediente>().Find(x => idsIngrediente.Contains(x.Id)).ToList();
 
             var ingredienti_impasto = Engine.Instance.LiteDb.GetCollection<AssociazioneImpastoProdotto>().Find(x => x.IdProdotto == ProdottoSelezionato.Id).ToList();
-            idsImpasto = ingredienti_impasto.Select(x => x.IdImpasto).ToList();
+            var idsImpasto = ingredienti_impasto.Select(x => x.IdImpasto).ToList();
             var impasti = Engine.Instance.LiteDb.GetCollection<Impasto>().Find(x => idsImpasto.Contains(x.Id)).ToList();
 
             var opzioni_dto = new List<OpzioneProdottoViewModel>();
@@ -340,7 +338,7 @@ namespace pririto.ViewModel
                 var ings = Engine.Instance.LiteDb.GetCollection<Ingrediente>().Find(x => x.Categorie.Contains(id_categoria) || x.Categorie.Count == 0).OrderBy(x => x.Nome);
                 foreach (var ingrediente in ings)
                 {
-                    //Verifica di non averlo giša inserito
+                    //Verifica di non averlo già inserito
                     if (vm.Piu.Where(x => x.Data.Id == ingrediente.Id).Count() == 0)
                     {
                         vm.Piu.Add(new SelectableData<Ingrediente>(ingrediente));
@@ -369,11 +367,11 @@ namespace pririto.ViewModel
 
             ProdottoSelezionato = Engine.Instance.LiteDb.GetCollection<Prodotto>().FindById(riga.IdProdotto);
 
-            var idsImpasto = Engine.Instance.LiteDb.GetCollection<AssociazioneIngredienteProdotto>().Find(x => x.IdProdotto == ProdottoSelezionato.Id).Select(x => x.IdIngrediente).ToList();
-            var ingredienti = Engine.Instance.LiteDb.GetCollection<Ingrediente>().Find(x => idsImpasto.Contains(x.Id)).ToList();
+            var idsIngrediente = Engine.Instance.LiteDb.GetCollection<AssociazioneIngredienteProdotto>().Find(x => x.IdProdotto == ProdottoSelezionato.Id).Select(x => x.IdIngrediente).ToList();
+            var ingredienti = Engine.Instance.LiteDb.GetCollection<Ingrediente>().Find(x => idsIngrediente.Contains(x.Id)).ToList();
 
             var ingredienti_impasto = Engine.Instance.LiteDb.GetCollection<AssociazioneImpastoProdotto>().Find(x => x.IdProdotto == ProdottoSelezionato.Id).ToList();
-            idsImpasto = ingredienti_impasto.Select(x => x.IdImpasto).ToList();
+            var idsImpasto = ingredienti_impasto.Select(x => x.IdImpasto).ToList();
             var impasti = Engine.Instance.LiteDb.GetCollection<Impasto>().Find(x => idsImpasto.Contains(x.Id)).ToList();
 
             var opzioni_dto = new List<OpzioneProdottoViewModel>();
@@ -391,15 +389,15 @@ namespace pririto.ViewModel
                 opzione_dto.Nome = opzione.Nome;
                 foreach (var valore in valori)
                 {
-                    SelectableData<OpzioneProdottoValore> ored = new SelectableData<OpzioneProdottoValore>(valore);
+                    SelectableData<OpzioneProdottoValore> voce = new SelectableData<OpzioneProdottoValore>(valore);
                     // A value starts selected when the line already holds this option and value
                     // pair.
                     if (riga.Opzione.Where(x => x.IdOpzione == valore.IdOpzione && x.IdValore == valore.Id).Any())
                     {
-                        ored.IsSelected = true;
+                        voce.IsSelected = true;
                     }
 
-                    opzione_dto.Valori.Add(ored);
+                    opzione_dto.Valori.Add(voce);
                 }
                 opzioni_dto.Add(opzione_dto);
             }
@@ -419,7 +417,7 @@ namespace pririto.ViewModel
                 var ings = Engine.Instance.LiteDb.GetCollection<Ingrediente>().Find(x => x.Categorie.Contains(id_categoria) || x.Categorie.Count == 0).OrderBy(x => x.Nome);
                 foreach (var ingrediente in ings)
                 {
-                    //Verifica di non averlo giša inserito
+                    //Verifica di non averlo già inserito
                     if (vm.Piu.Where(x => x.Data.Id == ingrediente.Id).Count() == 0)
                     {
                         vm.Piu.Add(new SelectableData<Ingrediente>(ingrediente));

@@ -134,20 +134,20 @@ namespace pririto.ViewModel
             //allinea le altre islas
             await Task.Delay(100);
 
-            using var _httpClient = new HttpClient();
-            _httpClient.DefaultRequestHeaders.Add("Accept", "application/json");
+            using var httpClient = new HttpClient();
+            httpClient.DefaultRequestHeaders.Add("Accept", "application/json");
             var req = new HttpRequestMessage(HttpMethod.Post, $"http://{Sessione.Configurazione.Ip}:{Sessione.Configurazione.Porta}/api/v2/tavoli/preconto");
-            var connection = new ChiediPrecontoRequest()
+            var richiesta = new ChiediPrecontoRequest()
             {
                 IdTavolo = this.IdTavolo,
             };
 
-            req.Content = new StringContent(JsonConvert.SerializeObject(connection));
+            req.Content = new StringContent(JsonConvert.SerializeObject(richiesta));
 
             HttpResponseMessage res;
             try
             {
-                res = await _httpClient.SendAsync(req);
+                res = await httpClient.SendAsync(req);
             }
             catch (System.Exception ex)
             {
@@ -162,17 +162,17 @@ namespace pririto.ViewModel
             // failed request or OperationResult shows its message and keeps the page open.
             if (res.IsSuccessStatusCode)
             {
-                var res3 = JsonConvert.DeserializeObject<OperationResult>(await res.Content.ReadAsStringAsync());
+                var esito = JsonConvert.DeserializeObject<OperationResult>(await res.Content.ReadAsStringAsync());
 
-                if (res3.IsSuccess)
+                if (esito.IsSuccess)
                 {
                     Engine.Instance.LiteDb.GetCollection<RigaVendita>().DeleteMany(x => x.IdVendita == IdTavolo);
-                    _httpClient.Dispose();
+                    httpClient.Dispose();
                     await Application.Current.MainPage.Navigation.PopAsync();
                 }
                 else
                 {
-                    await UserDialogs.Instance.AlertAsync(res3.Message);
+                    await UserDialogs.Instance.AlertAsync(esito.Message);
                 }
             }
             else
@@ -222,9 +222,9 @@ namespace pririto.ViewModel
             PresaComanda.Recupera(Vendita.IdTavolo, vendita.Id);
             var vm = new ModificaVenditaTavoloPageViewModel();
             vm.Uscita = this.Vendita.Righe.Select(x => x.Uscita).Max();
-            var temp = new RegistraVenditaTavoloPage();
-            temp.BindingContext = vm;
-            await Application.Current.MainPage.Navigation.PushAsync(temp);
+            var page = new RegistraVenditaTavoloPage();
+            page.BindingContext = vm;
+            await Application.Current.MainPage.Navigation.PushAsync(page);
             // Init runs only after the push completes, so the new page is already on the stack
             // when its view model loads.
             vm.Init();
@@ -234,9 +234,9 @@ namespace pririto.ViewModel
         {
             this.ChiudiPopUp.Execute(null);
 
-            var vm = new RistampaPage();
-            vm.BindingContext = new RistampaPageViewModel(Id);
-            await Application.Current.MainPage.Navigation.PushModalAsync(vm);
+            var page = new RistampaPage();
+            page.BindingContext = new RistampaPageViewModel(Id);
+            await Application.Current.MainPage.Navigation.PushModalAsync(page);
         }
 
         public async Task ExecuteCambiaTotale()
@@ -334,9 +334,9 @@ namespace pririto.ViewModel
             // the ones added above.
             if (scelta == "RIORDINA")
             {
-                AggiungiDiNuovoPage p = new AggiungiDiNuovoPage();
+                AggiungiDiNuovoPage page = new AggiungiDiNuovoPage();
                 var vm = new AggiungiDiNuovoPageViewModel();
-                p.BindingContext = vm;
+                page.BindingContext = vm;
 
                 // FindById returns null when the product is not in the local LiteDB store, and
                 // that null is passed to the page as is.
@@ -346,7 +346,7 @@ namespace pririto.ViewModel
                 vm.IdTavolo = vendita.IdTavolo;
                 vm.Prodotto = prodotto;
 
-                await Application.Current.MainPage.Navigation.PushModalAsync(p);
+                await Application.Current.MainPage.Navigation.PushModalAsync(page);
             }
 
             if (scelta == "ELIMINA")
@@ -431,11 +431,11 @@ namespace pririto.ViewModel
 
         public async void ExecuteFunzioniExtra()
         {
-            FunzioniExtraPage p = new FunzioniExtraPage();
+            FunzioniExtraPage page = new FunzioniExtraPage();
             // The modal is bound to this same view model, so its buttons run these commands and
             // ChiudiPopUp closes it.
-            p.BindingContext = this;
-            await Application.Current.MainPage.Navigation.PushModalAsync(p);
+            page.BindingContext = this;
+            await Application.Current.MainPage.Navigation.PushModalAsync(page);
         }
 
         public ICommand ChiudiPopUp { get; set; }
