@@ -20,15 +20,15 @@ namespace pririto.Commands
         /// </summary>
         public static ICommand SituazioneTavoli
             = CommandFactory.Create(
-                () => { StateManager.Instance.Current = "SituazioneTavoli"; });
+                () => { StateManager.Instance.Current = StateName.SituazioneTavoli; });
 
         public static ICommand SituazioneArrivi
             = CommandFactory.Create(
-                () => { StateManager.Instance.Current = "SituazioneArrivi"; });
+                () => { StateManager.Instance.Current = StateName.SituazioneArrivi; });
 
         public static ICommand SituazioneNotifiche
             = CommandFactory.Create<HomePageTabletViewModel>(
-                (args) => { StateManager.Instance.Current = "SituazioneNotifiche"; });
+                (args) => { StateManager.Instance.Current = StateName.SituazioneNotifiche; });
 
         public static ICommand NuovoAsporto
           = CommandFactory.Create(async () =>
