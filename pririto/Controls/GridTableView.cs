@@ -133,8 +133,6 @@ namespace pririto.Controls
             for (int y = 0; y < 5; y++)
                 for (int x = 0; x < 10; x++)
                 {
-                    var px = x;
-                    var py = y;
                     Grid g = new Grid()
                     {
                         BackgroundColor = Color.LightGray
@@ -187,8 +185,8 @@ namespace pririto.Controls
                     Grid.SetRow(labelOrario, 2);
                     g.Children.Add(labelOrario);
 
-                    Grid.SetRow(g, py);
-                    Grid.SetColumn(g, px);
+                    Grid.SetRow(g, y);
+                    Grid.SetColumn(g, x);
                     this.Children.Add(g);
                 }
         }

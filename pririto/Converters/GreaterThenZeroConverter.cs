@@ -17,11 +17,7 @@ namespace pririto.Converters
         {
             if (value == null)
                 return false;
-            var tes = value.ToString().IsGreaterThanZero();
-            if (tes)
-                return true;
-            else
-                return false;
+            return value.ToString().IsGreaterThanZero();
         }
 
         /// <summary>

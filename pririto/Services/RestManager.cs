@@ -87,7 +87,7 @@ namespace pririto.Services
                     return new List<ServizioTavolo>();
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return new List<ServizioTavolo>();
             }
@@ -147,7 +147,7 @@ namespace pririto.Services
                         client.Dispose();
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     tcs.SetResult(new List<ServizioTavolo>());
                 }
@@ -206,7 +206,7 @@ namespace pririto.Services
                     return new List<ServizioTavolo>();
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return new List<ServizioTavolo>();
             }
@@ -1075,7 +1075,7 @@ namespace pririto.Services
                     return new List<string>();
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return new List<string>();
             }
@@ -1130,7 +1130,7 @@ namespace pririto.Services
                     return new List<VenditaAperta>();
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return new List<VenditaAperta>();
             }

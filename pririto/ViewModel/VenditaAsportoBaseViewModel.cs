@@ -169,7 +169,7 @@ namespace pririto.ViewModel
 
 
                 }
-                catch (Exception e) { }
+                catch (Exception) { }
 
             });
         }
@@ -204,7 +204,7 @@ namespace pririto.ViewModel
 
 
                 }
-                catch (Exception e) { }
+                catch (Exception) { }
 
             });
         }

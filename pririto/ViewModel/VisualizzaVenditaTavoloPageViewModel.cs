@@ -218,10 +218,10 @@ namespace pririto.ViewModel
         {
             // Righe must not be empty, because Max on an empty sequence throws
             // InvalidOperationException.
-            var uscite = this.Vendita.Righe.Select(x => x.Uscita).Max();
+            var ultimaUscita = this.Vendita.Righe.Select(x => x.Uscita).Max();
             PresaComanda.Recupera(Vendita.IdTavolo, vendita.Id);
             var vm = new ModificaVenditaTavoloPageViewModel();
-            vm.Uscita = this.Vendita.Righe.Select(x => x.Uscita).Max();
+            vm.Uscita = ultimaUscita;
             var page = new RegistraVenditaTavoloPage();
             page.BindingContext = vm;
             await Application.Current.MainPage.Navigation.PushAsync(page);
@@ -243,7 +243,7 @@ namespace pririto.ViewModel
         {
             // The prompt is pre-filled with SubTotale in "N2" under the current culture, so 1234.5
             // shows as "1,234.50" in en-US.
-            var result = await UserDialogs.Instance.PromptAsync("inserisci il nuovo totale", Vendita.SubTotale.ToString("N2") ?? "", "CONFERMA", "ANNULLA", "", InputType.DecimalNumber);
+            var result = await UserDialogs.Instance.PromptAsync("inserisci il nuovo totale", Vendita.SubTotale.ToString("N2"), "CONFERMA", "ANNULLA", "", InputType.DecimalNumber);
             if (result.Ok)
             {
                 var valore = result.Value.ToDecimalOrNull();
