@@ -5,7 +5,6 @@ using Zennebex.Cassa.Domain;
 
 using Xamarin.CommunityToolkit.Converters;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace pririto.Views
 {

@@ -1,4 +1,3 @@
-using Zennebex.Cassa.Domain;
 using Xamarin.CommunityToolkit.Converters;
 using Xamarin.Forms;
 

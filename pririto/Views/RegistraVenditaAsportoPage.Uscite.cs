@@ -1,11 +1,5 @@
-using System.Timers;
-using Zennebex.Cassa.Domain;
 using Xamarin.CommunityToolkit.Converters;
-using Xamarin.Essentials;
 using Xamarin.Forms;
-using Xamarin.Forms.PlatformConfiguration;
-using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
-using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 
 namespace pririto.Views
 {
@@ -27,17 +21,17 @@ namespace pririto.Views
 
             // The page's own LabelHeader1 wins; otherwise the application resource is used, whose
             // indexer throws if that key is missing too.
-            var intestazione = new Xamarin.Forms.Label
+            var intestazione = new Label
             {
                 Style = (Style)(Resources.TryGetValue("LabelHeader1", out object stile)
                     ? stile
-                    : Xamarin.Forms.Application.Current.Resources["LabelHeader1"]),
+                    : Application.Current.Resources["LabelHeader1"]),
                 FontSize = 20,
                 FontAttributes = FontAttributes.Bold,
                 HeightRequest = 28
             };
             // Uscita 2 gives "2a USCITA".
-            intestazione.SetBinding(Xamarin.Forms.Label.TextProperty, new Binding("Uscita", stringFormat: "{0}a USCITA"));
+            intestazione.SetBinding(Label.TextProperty, new Binding("Uscita", stringFormat: "{0}a USCITA"));
             uscita.Children.Add(intestazione);
 
             // The black background draws the 1-unit divider.

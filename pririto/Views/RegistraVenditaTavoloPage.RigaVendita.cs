@@ -1,11 +1,6 @@
-using pririto.ViewModel;
-using Zennebex.Cassa.Contracts;
-using Zennebex.Cassa.Domain;
-using Zennebex.Servizio.Infrastructure;
 using Xamarin.CommunityToolkit.Converters;
 using Xamarin.Forms;
 using Xamarin.Forms.Shapes;
-using Xamarin.Forms.Xaml;
 
 namespace pririto.Views
 {

@@ -1,14 +1,6 @@
-using pririto.Controls;
-using pririto.ViewModel;
-using Zennebex.Cassa.Contracts;
-using Zennebex.Cassa.Domain;
-using Newtonsoft.Json;
-using System.Runtime;
 using Xamarin.CommunityToolkit.Converters;
-using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Shapes;
-using Xamarin.Forms.Xaml;
 
 namespace pririto.Views
 {
