@@ -15,7 +15,7 @@ namespace pririto.ViewModel
     /// </summary>
     public class ModificaVenditaTavoloPageViewModel : VenditaTavoloBaseViewModel
     {
-        #region Costructors 
+        #region Constructors
 
         public ModificaVenditaTavoloPageViewModel()
         {
