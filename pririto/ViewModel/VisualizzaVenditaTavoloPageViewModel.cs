@@ -167,7 +167,6 @@ namespace pririto.ViewModel
                 if (esito.IsSuccess)
                 {
                     Engine.Instance.LiteDb.GetCollection<RigaVendita>().DeleteMany(x => x.IdVendita == IdTavolo);
-                    httpClient.Dispose();
                     await Application.Current.MainPage.Navigation.PopAsync();
                 }
                 else
